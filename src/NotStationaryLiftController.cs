@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class NotStationaryLiftController : LiftController
+{
+    void Start()
+    {
+        // Forwards to the base Start, which this Start would otherwise hide.
+        base.Start();
+    }
+}

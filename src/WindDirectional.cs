@@ -1,0 +1,88 @@
+using UnityEngine;
+
+public class WindDirectional : MonoBehaviour
+{
+	public float windForce;
+	private Vector2 windVector;
+	private Collider2D collider;
+	private ParticleSystem particles;
+	private bool isEnabled = true;
+
+	// Use this for initialization
+	void Start()
+	{		
+		// 0.017453292 converts degrees to radians; at a rotation of 90 degrees and force 5 the
+		// vector is about (0, 5).
+		float f1 = Mathf.Cos(0.017453292f * transform.eulerAngles.z) * windForce;
+		float f2 = Mathf.Sin(0.017453292f * transform.eulerAngles.z) * windForce;
+		Debug.Log("ANGLES " + transform.eulerAngles + " x " + f1 + " y " + f2);
+		windVector = new Vector2(f1, f2);
+		collider = GetComponent<Collider2D>();
+		particles = GetComponentInChildren<ParticleSystem>();
+	}
+
+	private void OnTriggerEnter2D(Collider2D col)
+	{
+		if (col.tag.Equals(Tags.BALL))
+		{
+			Debug.Log("col Enter2d" + col.tag);
+			ConstantForce2D ball = col.GetComponent<ConstantForce2D>();
+			ball.enabled = true;
+			// The wind is added to the ball's existing constant force, so overlapping zones add
+			// together.
+			ball.force += windVector;
+		}
+
+		Debug.Log("On TRIGGER ENTER " + col.tag);
+	}
+
+	private void OnTriggerExit2D(Collider2D col)
+	{
+		if (col.tag.Equals(Tags.BALL))
+		{
+			Debug.Log("col Exit2d " + col.tag);
+			ConstantForce2D ball = col.GetComponent<ConstantForce2D>();
+			// Exit subtracts the same vector, so SetForce or RotateFor called while the ball is
+			// inside leaves a leftover force behind.
+			ball.force -= windVector;
+			// The force component is disabled on any exit, even if the ball is still inside
+			// another wind zone.
+			ball.enabled = false;
+		}
+
+		Debug.Log("ON TRIGGER EXIT " + col.tag);
+	}
+
+	public void SetForce(float force)
+	{
+		this.windForce = force;
+		float f1 = Mathf.Cos(0.017453292f * transform.eulerAngles.z) * windForce;
+		float f2 = Mathf.Sin(0.017453292f * transform.eulerAngles.z) * windForce;
+		Debug.Log("ANGLES " + transform.eulerAngles + " x " + f1 + " y " + f2);
+		windVector = new Vector2(f1, f2);
+	}
+
+	public bool SetEnable(bool enabled)
+	{
+		var emission = particles.emission;
+		emission.enabled = enabled;
+		collider.enabled = enabled;
+		isEnabled = enabled;
+		// Returns the new state, so callers can tell whether the wind is now on.
+		return enabled;
+	}
+
+	public bool Switch()
+	{
+		return SetEnable(!isEnabled);
+	}
+
+	/// <summary>
+	/// Only changes the transform; windVector keeps the old angle until SetForce is called.
+	/// </summary>
+	public void RotateFor(float angle)
+	{
+		transform.eulerAngles = new Vector3(transform.eulerAngles.x,
+			transform.eulerAngles.y, transform.eulerAngles.z + angle);
+	}
+}
