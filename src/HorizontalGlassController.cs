@@ -158,7 +158,7 @@ public class HorizontalGlassController : ControlObjectResume
             player.StartJetPackWithDrop();
             ContinueBallMotion();
 
-        }, invertVertical:false);
+        }, onlyWalk: false);
     }
 
     private void ContinueBallMotion()

@@ -168,7 +168,7 @@ public class InputManager : MonoBehaviour, InputInterface
                     turnBackTime -= dt;
                     if (turnBackTime <= 0)
                     {
-                        player.OnTouchCancel();
+                        player.OnTouchCancel(null);
                         switchInputStateTo(State.READY_TO_CANCEL);
                         turnBackTime = 0;
                     }
@@ -467,7 +467,7 @@ public class InputManager : MonoBehaviour, InputInterface
                     turnBackTime -= dt;
                     if (turnBackTime <= 0)
                     {
-                        player.OnTouchCancel();
+                        player.OnTouchCancel(null);
                         switchInputStateTo(State.READY_TO_CANCEL);
                         turnBackTime = 0;
                     }

@@ -1,0 +1,223 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Drives a level: the opening camera pan, strokes, what happens when the ball stops (the hole,
+/// hazards, carriers or the golfer walking to it), the reset and the move to the next level.
+/// Hazards and carriers are asked while the ball moves and when it stops; while one of them has
+/// the ball, stops are left to it.
+/// </summary>
+public class LevelController : MonoBehaviour
+{
+    public const string END_SCENE = "End";
+
+    [SerializeField]
+    private Collider2D hole;
+
+    private TheBall ball;
+    private Collider2D ballCollider;
+    private ZuckoController player;
+    private CameraController cameraController;
+    private InputManager input;
+    private Collider2D[] sandColliders;
+    private Vector3 playerStartPosition;
+    private string levelName;
+    private int strokes;
+    private bool levelFinished;
+    private bool hazardInProgress;
+    private ControlObjectResume activeCarrier;
+
+    void Start()
+    {
+        ball = FindObjectOfType<TheBall>();
+        ballCollider = ball.GetComponent<Collider2D>();
+        player = FindObjectOfType<ZuckoController>();
+        cameraController = Camera.main.GetComponent<CameraController>();
+        input = FindObjectOfType<InputManager>();
+        playerStartPosition = player.transform.position;
+        sandColliders = System.Array.FindAll(FindObjectsOfType<Collider2D>(), c => c.tag == "Sand");
+
+        ball.onShotCallback += () => strokes++;
+        ball.onStopCallback += OnBallStopped;
+        foreach (InstantHazard hazard in FindObjectsOfType<InstantHazard>())
+        {
+            hazard.SetCallbacks(OnInstantHazard, OnHazardFinished);
+        }
+        foreach (DelayedHazard hazard in FindObjectsOfType<DelayedHazard>())
+        {
+            hazard.SetCallbacks(OnHazardFinished);
+        }
+        foreach (ControlObjectFinished carrier in FindObjectsOfType<ControlObjectFinished>())
+        {
+            carrier.SetCallbacks(input.EnableInput);
+        }
+        foreach (ControlObjectResume carrier in FindObjectsOfType<ControlObjectResume>())
+        {
+            carrier.SetCallbacks(() => activeCarrier = null);
+        }
+
+        levelName = SceneManager.GetActiveScene().name;
+        AnayliticManager.ReportLevelStart(levelName);
+        // A finished level opens framed on the ball and golfer, a new one on the hole; either way
+        // the camera comes down from the menu height and pans before input is given.
+        if (GamePrefManager.GetSceneScore(levelName) > 0)
+        {
+            cameraController.InitializeStartingPositionsAlreadyFinished(hole.transform.position);
+        }
+        else
+        {
+            cameraController.InitializeStartingPositions(hole.transform.position);
+        }
+        cameraController.MenuSwitchCamera(offset => { }, () => cameraController.PanCamOnScene(input.EnableInput));
+    }
+
+    void Update()
+    {
+        if (!ball.isMoving || hazardInProgress || activeCarrier != null)
+        {
+            return;
+        }
+        Vector2 ballPosition = ball.transform.position;
+        foreach (DelayedHazard hazard in FindObjectsOfType<DelayedHazard>())
+        {
+            if (hazard.IsHazardTriggered(ballCollider, ballPosition))
+            {
+                StartDelayedHazard(hazard);
+                return;
+            }
+        }
+        foreach (ControlObjectResume carrier in FindObjectsOfType<ControlObjectResume>())
+        {
+            if (carrier.IsControlObjectTriggered(ballCollider, ballPosition))
+            {
+                activeCarrier = carrier;
+                carrier.ExecuteControl(ball);
+                return;
+            }
+        }
+    }
+
+    private void OnBallStopped()
+    {
+        if (hazardInProgress || levelFinished)
+        {
+            return;
+        }
+        cameraController.StopFolowing();
+        if (hole.OverlapPoint(ball.transform.position))
+        {
+            FinishLevel();
+            return;
+        }
+        // Sand is read at the stop, while the ball's last contacts are known; a shot sets the
+        // surface back to normal.
+        ball.setSurface(System.Array.Exists(sandColliders, c => c.IsTouching(ballCollider)) ? SurfaceType.Sand : SurfaceType.Normal);
+
+        foreach (DelayedBallStopMovement delay in FindObjectsOfType<DelayedBallStopMovement>())
+        {
+            // A tail hit sends the ball off again and it stops anew; eating it ends as a hazard.
+            if (delay.ShouldDelayStop(ballCollider))
+            {
+                delay.ExecuteDelay(OnHazardFinished);
+                return;
+            }
+        }
+        foreach (DelayedHazard hazard in FindObjectsOfType<DelayedHazard>())
+        {
+            if (hazard.IsHazardTriggered(ballCollider, ball.transform.position))
+            {
+                StartDelayedHazard(hazard);
+                return;
+            }
+        }
+        foreach (ControlObjectFinished carrier in FindObjectsOfType<ControlObjectFinished>())
+        {
+            if (carrier.IsControlObjectTriggered(ballCollider))
+            {
+                carrier.ExecuteControl();
+                return;
+            }
+        }
+        player.MoveToBall(ball.transform.position, input.EnableInput);
+    }
+
+    private void OnInstantHazard(InstantHazard hazard)
+    {
+        if (hazardInProgress || levelFinished)
+        {
+            return;
+        }
+        hazardInProgress = true;
+        input.DisableInput();
+        ball.StopMoving();
+        hazard.ExecuteHazard();
+    }
+
+    private void StartDelayedHazard(DelayedHazard hazard)
+    {
+        hazardInProgress = true;
+        input.DisableInput();
+        hazard.ExecuteHazard(player, ball);
+    }
+
+    /// <summary>
+    /// Every hazard ends the same way: the ball goes back to where the last shot was taken.
+    /// </summary>
+    private void OnHazardFinished()
+    {
+        hazardInProgress = false;
+        ball.resetToLast();
+        player.HazardOccured();
+        cameraController.StopFolowing();
+        AchievementManager.instance.TryToTriggerAchievement(AchievementManager.AchievementID.FirstHazard);
+        input.EnableInput();
+    }
+
+    private void FinishLevel()
+    {
+        levelFinished = true;
+        input.DisableInput();
+        int best = GamePrefManager.GetSceneScore(levelName);
+        if (best <= 0 || strokes < best)
+        {
+            GamePrefManager.SetSceneScore(levelName, strokes);
+        }
+        AchievementManager.instance.TryTrigerInHoleAchievements();
+        AnayliticManager.ReportLevelEnd(levelName, strokes);
+        player.ExecuteLuckyShotAnimation(LoadNextLevel);
+    }
+
+    private void LoadNextLevel()
+    {
+        int next = SceneSwitcher.instance.GetCurrentLevel() + 1;
+        if (next < SceneSwitcher.instance.GetSceneListItems().Count)
+        {
+            SceneSwitcher.instance.LoadLevel(next);
+        }
+        else
+        {
+            SceneManager.LoadScene(END_SCENE);
+        }
+    }
+
+    public void ResetLevel()
+    {
+        AnayliticManager.ReportLevelReset(levelName, strokes);
+        foreach (ResetableGameObject resetable in FindObjectsOfType<ResetableGameObject>())
+        {
+            resetable.ResetState();
+        }
+        foreach (RabbitController rabbit in FindObjectsOfType<RabbitController>())
+        {
+            rabbit.ResetState();
+        }
+        ball.resetToStart();
+        player.transform.position = playerStartPosition;
+        player.ResetState();
+        cameraController.ResetCameraState();
+        strokes = 0;
+        levelFinished = hazardInProgress = false;
+        activeCarrier = null;
+        input.EnableInput();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface PlayerPositionInterface
+{
+    Vector3 getPosition();
+    Vector3 getHeadPosition();
+}

@@ -1,0 +1,5 @@
+public enum SurfaceType
+{
+    Normal,
+    Sand
+}
