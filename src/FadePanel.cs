@@ -24,12 +24,23 @@ public class FadePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The panel stays active; the callback runs when the fade finishes and may deactivate it.
+    /// The panel stays active; the callback runs when the fade finishes and may deactivate it. A
+    /// panel deactivated there gets its alpha back, so activating it again shows it.
     /// </summary>
     public void FadeOutContent(System.Action callback)
     {
         StopAllCoroutines();
-        StartCoroutine(FadeOut(callback));
+        StartCoroutine(FadeOut(() =>
+        {
+            if (callback != null)
+            {
+                callback();
+            }
+            if (!gameObject.activeSelf)
+            {
+                GetCanvasGroup().alpha = 1;
+            }
+        }));
     }
 
     protected virtual IEnumerator FadeIn(System.Action callback = null)

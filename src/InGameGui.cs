@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The in-game GUI on the persistent canvas: the open menu button, the shot indicator, the story
-/// splash and the level select scroll behind the menu panels. The first instance stays the
-/// instance, so a copy that is being destroyed never takes over.
+/// splash, the main menu and the level select scroll behind the menu panels. The first instance
+/// stays the instance, so a copy that is being destroyed never takes over.
 /// </summary>
 public class InGameGui : MonoBehaviour
 {
@@ -17,7 +17,9 @@ public class InGameGui : MonoBehaviour
 
     [SerializeField] private AnimatedButtons openMenuButton;
     [SerializeField] private ShootIndicator shootIndicator;
-    [SerializeField] private SwipeScrollHorizontal fullScreenScroll;
+    [SerializeField] private SelectLevelScroll fullScreenScroll;
+    [SerializeField] private MainMenu mainMenu;
+    [SerializeField] private AnimatedButtons menuButtons;
 
     [Header("Story splash")]
     [SerializeField] private FadePanel storySplash;
@@ -25,6 +27,9 @@ public class InGameGui : MonoBehaviour
     [SerializeField] private GameObject[] storyPages;
 
     private bool openMenuButtonShown;
+    private bool menuOpen;
+    private bool levelSelectReady;
+    private InputManager input;
 
     void Awake()
     {
@@ -36,11 +41,11 @@ public class InGameGui : MonoBehaviour
 
     /// <summary>
     /// Only a change of state animates the button, since the input calls this on every state
-    /// switch.
+    /// switch. While the menu is open the button stays, as it closes the menu.
     /// </summary>
     public void SetOpenMenuButtonActive(bool active)
     {
-        if (active == openMenuButtonShown)
+        if (menuOpen || active == openMenuButtonShown)
         {
             return;
         }
@@ -114,5 +119,90 @@ public class InGameGui : MonoBehaviour
     public void EnableFullScreenScroll()
     {
         fullScreenScroll.enabled = true;
+    }
+
+    /// <summary>
+    /// Keeps touches on a settings or wiki panel from reaching the level select behind it.
+    /// </summary>
+    public void DisableFullScreenScroll()
+    {
+        fullScreenScroll.enabled = false;
+    }
+
+    /// <summary>
+    /// The open menu button: opening takes the input away, moves the camera up to the menu and
+    /// shows the main menu and the level select; closing hides them, brings the camera back and
+    /// gives the input back. The button is inactive while the camera moves.
+    /// </summary>
+    public void OpenCloseMenu()
+    {
+        if (menuOpen)
+        {
+            CloseMenu(null);
+            return;
+        }
+        menuOpen = true;
+        openMenuButton.AnimateToInactive();
+        input = FindObjectOfType<InputManager>();
+        input.InputEnabledHUD(false);
+        fullScreenScroll.gameObject.SetActive(true);
+        fullScreenScroll.enabled = true;
+        if (levelSelectReady)
+        {
+            fullScreenScroll.Refresh();
+        }
+        else
+        {
+            fullScreenScroll.SetUp(LoadLevel);
+            levelSelectReady = true;
+        }
+        fullScreenScroll.SnapToElementInstant(SceneSwitcher.instance.GetCurrentLevel());
+        fullScreenScroll.FadeIn();
+        mainMenu.FadeInContent(null);
+        menuButtons.AnimateShow();
+        Camera.main.GetComponent<CameraController>().MenuSwitchCamera(offset => { }, () => openMenuButton.AnimateToActive());
+    }
+
+    /// <summary>
+    /// Starts the loaded level over once the menu is closed.
+    /// </summary>
+    public void ResetLevel()
+    {
+        CloseMenu(FindObjectOfType<LevelController>().ResetLevel);
+    }
+
+    private void CloseMenu(System.Action closed)
+    {
+        openMenuButton.AnimateToInactive();
+        HideMenu();
+        Camera.main.GetComponent<CameraController>().MenuSwitchCamera(offset => { }, () =>
+        {
+            menuOpen = false;
+            input.InputEnabledHUD(true);
+            openMenuButton.AnimateToActive();
+            if (closed != null)
+            {
+                closed();
+            }
+        });
+    }
+
+    private void HideMenu()
+    {
+        menuButtons.AnimateHide();
+        mainMenu.FadeOutContent(() => mainMenu.gameObject.SetActive(false));
+        fullScreenScroll.FadeOut(() => fullScreenScroll.gameObject.SetActive(false));
+    }
+
+    /// <summary>
+    /// A level picked in the level select: the menu goes away and the level's own start brings the
+    /// camera down from the menu height, so the button waits for its input.
+    /// </summary>
+    private void LoadLevel(int index)
+    {
+        HideMenu();
+        menuOpen = false;
+        SetOpenMenuButtonActive(false);
+        SceneSwitcher.instance.LoadLevel(index);
     }
 }

@@ -18,6 +18,16 @@ public class MainMenu : FadePanel
     }
 
     /// <summary>
+    /// Opens the radio from the main menu: the main panel fades out and is deactivated while the
+    /// radio panel fades in.
+    /// </summary>
+    public void FadeInRadio()
+    {
+        FadeOutContent(() => gameObject.SetActive(false));
+        radioPanel.FadeInContent(null);
+    }
+
+    /// <summary>
     /// Shows the main menu again when the radio closes: the radio panel fades out and is
     /// deactivated while the main panel fades in.
     /// </summary>

@@ -14,8 +14,13 @@ public class SelectMode : FadePanel {
     float wastelandDelay = 1f;
 
 
+    /// <summary>
+    /// The intro panel shows itself when the menu scene starts, and the current level opens after
+    /// it.
+    /// </summary>
     void Start () {
         fadeTime = .5f;
+        FadeInContent(() => SceneSwitcher.instance.LoadLevel(SceneSwitcher.instance.GetCurrentLevel()));
 	}
 
     /// <summary>
