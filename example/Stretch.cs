@@ -142,7 +142,8 @@ public static class Stretch
         Kit.Add<PipeControlPair>(pipe, "exitPoint", Mark(root, "PipeExit", 18.5f, 0.6f), "triggerCollider", Kit.Box(pipe, 0.8f, 0.4f, true),
             "exitVeclocity", new Vector2(3, 0.5f), "audioSource", pipe.AddComponent<AudioSource>());
 
-        // An updraft: the zone's x axis points up, so its 6 by 3 box stands 6 high.
+        // WindDirectional pushes through the ball's ConstantForce2D. An updraft: the zone's x axis points
+        // up, so its 6 by 3 box stands 6 high.
         if (ball.GetComponent<ConstantForce2D>() == null)
             ball.gameObject.AddComponent<ConstantForce2D>().enabled = false;
         GameObject wind = Kit.Go("Wind", root, 14.5f, 3);

@@ -26,6 +26,7 @@ public class LevelController : MonoBehaviour
     private bool levelFinished;
     private bool hazardInProgress;
     private ControlObjectResume activeCarrier;
+    private ResetableGameObject[] resetables;
 
     void Start()
     {
@@ -35,6 +36,9 @@ public class LevelController : MonoBehaviour
         cameraController = Camera.main.GetComponent<CameraController>();
         input = FindObjectOfType<InputManager>();
         playerStartPosition = player.transform.position;
+        // Kept from the start, so objects that switched themselves off (a seagull that flew away)
+        // are reset too.
+        resetables = FindObjectsOfType<ResetableGameObject>();
         sandColliders = System.Array.FindAll(FindObjectsOfType<Collider2D>(), c => c.tag == "Sand");
 
         ball.onShotCallback += () => strokes++;
@@ -99,7 +103,7 @@ public class LevelController : MonoBehaviour
 
     private void OnBallStopped()
     {
-        if (hazardInProgress || levelFinished)
+        if (hazardInProgress || levelFinished || activeCarrier != null)
         {
             return;
         }
@@ -203,7 +207,7 @@ public class LevelController : MonoBehaviour
     public void ResetLevel()
     {
         AnayliticManager.ReportLevelReset(levelName, strokes);
-        foreach (ResetableGameObject resetable in FindObjectsOfType<ResetableGameObject>())
+        foreach (ResetableGameObject resetable in resetables)
         {
             resetable.ResetState();
         }

@@ -68,15 +68,17 @@ public class LevelTests
     }
 
     [Fact]
-    public void ResetPutsBallGolferAndCameraBack()
+    public void MenuResetPutsBallGolferAndCameraBack()
     {
         TestGame.PlayLevel();
         Vector3 ballStart = Ball.transform.position;
         Vector3 golferStart = Golfer.transform.position;
         ShootAndSettle(-230, -230);
 
-        TestGame.Find<LevelController>().ResetLevel();
-        Host.Wait(0.1f);
+        Assert.True(TestGame.Until(() => Host.Click("MenuOpenClose"), 5));
+        Host.Wait(3);
+        Host.Run("click MenuReset");
+        Assert.True(TestGame.Until(TestGame.InputFree, 5));
 
         Assert.Equal(ballStart, Ball.transform.position);
         Assert.Equal(golferStart, Golfer.transform.position);

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class EndGameTests
+{
+    static Text ActiveText(string name) =>
+        System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<Text>(), t => t.gameObject.name == name);
+
+    [Fact]
+    public void LastHoleRunsEndLinesAndCreditsThenFirstLevel()
+    {
+        TestGame.PlayLevel("Level30");
+        TheBall ball = TestGame.Find<TheBall>();
+        ball.transform.position = new Vector3(30, 0.3f, 0);
+        ball.executeShot(Vector2.zero);
+        Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == "End", 10));
+        // The golfer walks out of the course before the lines start.
+        Assert.True(TestGame.Until(() => TestGame.Find<ZuckoEndGameController>()?.transform.position.x > 5, 20));
+
+        string last = LocalizationManager.instance.GetLocalizedValue("GameEnd6");
+        Assert.True(TestGame.Until(() => ActiveText("EndLine")?.text.Contains(last) == true, 60));
+        Assert.True(TestGame.Until(() => ActiveText("EndScrollCredits") != null, 20));
+        RectTransform credits = ActiveText("EndScrollCredits").rectTransform;
+        float creditsStart = credits.position.y;
+        Assert.True(TestGame.Until(() => credits.position.y > creditsStart + 100, 20));
+
+        Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == "Level01", 40));
+        Assert.Equal(0, GamePrefManager.GetLastPlayedLevel());
+    }
+}
