@@ -36,6 +36,7 @@ namespace UnityEngine.SceneManagement
             pending = null;
             Engine.Unload();
             active = name;
+            Debug.Log("Scene loaded: " + name);
             Time.levelStart = Time.now;
             Engine.Build(builders[name]);
         }
