@@ -41,7 +41,16 @@ public class LevelController : MonoBehaviour
         resetables = FindObjectsOfType<ResetableGameObject>();
         sandColliders = System.Array.FindAll(FindObjectsOfType<Collider2D>(), c => c.tag == "Sand");
 
-        ball.onShotCallback += () => strokes++;
+        GuideController guide = FindObjectOfType<GuideController>();
+        // The guide's extra step, shown after the first stop, goes with the next shot.
+        ball.onShotCallback += () =>
+        {
+            strokes++;
+            if (guide != null)
+            {
+                guide.HideExtraStep();
+            }
+        };
         ball.onStopCallback += OnBallStopped;
         foreach (InstantHazard hazard in FindObjectsOfType<InstantHazard>())
         {
