@@ -113,7 +113,7 @@ public static class Stretch
 
         GameObject tail = Kit.Go("KravaTail", root, 15, 0);
         CowTail cowTail = Kit.Add<CowTail>(tail, "tailHitArea", Kit.Box(Kit.Go("TailArea", tail.transform, 1.1f, 0.3f), 1, 0.6f, true),
-            "startBallHitPosition", Mark(tail.transform, "TailHit", 1.4f, 0.5f));
+            "startBallHitPosition", Mark(tail.transform, "TailHit", 1.4f, 0.8f));
         Kit.Spine(tail, new object[] { cowTail }, "idleAnimationName", 1f, "tailHitAnimationName", 1f, "Hit_Krava_Rep@0.45");
 
         GameObject rabbit = Kit.Go("Rabbit", root, 26, 0);
