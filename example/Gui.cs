@@ -160,7 +160,8 @@ public static class Gui
             if (volume != null && volume.gameObject.activeInHierarchy)
                 volume.value = (point.x - volumeRect.position.x) / (volumeRect.sizeDelta.x * volumeRect.lossyScale.x) + 0.5f;
         };
-        panel.gameObject.SetActive(false);
+        // Hidden but active, so the player keeps playing while the panel is closed.
+        panel.gameObject.AddComponent<CanvasGroup>().alpha = 0;
         Kit.Add<Radio>(radioObject, "radioPlayer", player, "interference", interference);
         return player;
     }

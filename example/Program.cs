@@ -197,7 +197,7 @@ public static class Host
 
     public static bool Click(string name)
     {
-        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == name);
+        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == name && Visible(b));
         if (button == null)
         {
             Console.WriteLine("no active button " + name);
@@ -225,10 +225,22 @@ public static class Host
             s.AppendLine("input: " + Kit.Get<object>(input, "inputState"));
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
-            if (text.enabled && text.text.Length > 0)
+            if (text.enabled && text.text.Length > 0 && Visible(text))
                 s.AppendLine("text " + text.gameObject.name + ": " + text.text.Replace("\n", " / "));
         }
         return s.ToString();
+    }
+
+    // Not under a faded-out panel (a CanvasGroup at alpha 0).
+    static bool Visible(Component c)
+    {
+        for (Transform t = c.transform; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha == 0)
+                return false;
+        }
+        return true;
     }
 
     static string Where(Transform t, Camera cam)

@@ -28,12 +28,12 @@ public class MainMenu : FadePanel
     }
 
     /// <summary>
-    /// Shows the main menu again when the radio closes: the radio panel fades out and is
-    /// deactivated while the main panel fades in.
+    /// Shows the main menu again when the radio closes: the radio panel fades out while the main
+    /// panel fades in. The radio panel stays active, so its player goes on to the next song.
     /// </summary>
     public void FadeInMain()
     {
-        radioPanel.FadeOutContent(() => radioPanel.gameObject.SetActive(false));
+        radioPanel.FadeOutContent(null);
         FadeInContent(null);
     }
 }

@@ -110,10 +110,14 @@ public class MenuTests
         Assert.True(source.isPlaying);
         Assert.Equal(0, Kit.Get<int>(radio, "current"));
 
+        // Closed, the radio plays on into the next song.
+        Host.Run("click RadioClose");
         Host.Wait(source.clip.length + 0.5f);
         Assert.Equal(1, Kit.Get<int>(radio, "current"));
         Assert.True(source.isPlaying);
 
+        Host.Run("click MenuRadio");
+        Host.Wait(0.5f);
         Host.Run("click RadioPrev");
         Host.Run("click RadioPrev");
         Assert.Equal(2, Kit.Get<int>(radio, "current"));
