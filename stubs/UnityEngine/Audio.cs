@@ -21,7 +21,7 @@ namespace UnityEngine
     public class AudioSource : AudioBehaviour
     {
         private AudioClip audioClip;
-        public bool loop, mute;
+        public bool loop;
         public float volume = 1f, pitch = 1f;
         // Seconds into the clip; it may be set before Play.
         public float time;
@@ -64,7 +64,6 @@ namespace UnityEngine
 
         public void Pause() => playing = false;
 
-        public void UnPause() => playing = clip != null;
 
         public void Stop()
         {

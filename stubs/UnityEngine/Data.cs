@@ -77,12 +77,6 @@ namespace UnityEngine
                 Save();
         }
 
-        public static void DeleteAll()
-        {
-            data = new Data();
-            Save();
-        }
-
         public static void Save()
         {
             Directory.CreateDirectory(Folder);

@@ -235,7 +235,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => on && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -18,7 +18,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody;    // the other collider's body, if any
         public ContactPoint2D[] contacts;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public ContactPoint2D GetContact(int i) { return contacts[i]; }
     }
 
     public class ConstantForce2D : Behaviour

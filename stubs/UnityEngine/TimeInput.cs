@@ -65,7 +65,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
         public static bool GetMouseButtonDown(int button) => buttonDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => buttonUp.Contains(button);
-        public static bool GetMouseButton(int button) => buttonHeld.Contains(button);
 
         public static void SetTouches(params Touch[] touches) => current = touches ?? new Touch[0];
 
