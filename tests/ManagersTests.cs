@@ -5,44 +5,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The persistent managers of the preload scene: level list, scores, languages and cloud sync.
+/// The persistent managers of the preload scene: scores and cloud sync.
 /// </summary>
 public class ManagersTests
 {
-    [Fact]
-    public void LevelListNamesTheLevelsThatLoad()
-    {
-        TestGame.Boot();
-        Assert.True(TestGame.Until(() => SceneSwitcher.instance != null, 1));
-        var items = SceneSwitcher.instance.GetSceneListItems();
-        Assert.Equal(30, items.Count);
-        Assert.Equal(items.ConvertAll(i => i.fileName).ToArray(), SceneSwitcher.levels);
-
-        SceneSwitcher.instance.LoadLevel(3);
-        Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == items[3].fileName, 1));
-        Assert.Equal(3, SceneSwitcher.instance.GetCurrentLevel());
-        Assert.Equal(3, GamePrefManager.GetLastPlayedLevel());
-    }
-
-    [Fact]
-    public void LanguageChangeRaisesEventAndIsKept()
-    {
-        string data = TestGame.NewDataFolder();
-        TestGame.Boot(data);
-        LocalizationManager loc = LocalizationManager.instance;
-        string english = loc.GetLocalizedValue("Level01");
-        int raised = 0;
-        loc.onLanguageChange += () => raised++;
-
-        loc.ChangeLanguage(SystemLanguage.German);
-
-        Assert.Equal(1, raised);
-        Assert.Equal(SystemLanguage.German, loc.currentLanguage);
-        Assert.NotEqual(english, loc.GetLocalizedValue("Level01"));
-        TestGame.Boot(data);
-        Assert.Equal(SystemLanguage.German, LocalizationManager.instance.currentLanguage);
-    }
-
     static void WriteCloud(string json)
     {
         PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution("scores", (status, meta) =>

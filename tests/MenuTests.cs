@@ -44,7 +44,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void SettingsShowTotalScoreAndFollowLanguage()
+    public void SettingsShowTotalScoreAndFollowAndKeepLanguage()
     {
         TestGame.PlayLevel("Level01", () =>
         {
@@ -59,6 +59,13 @@ public class MenuTests
         Host.Run("click LanguageGerman");
         Assert.Equal("Gesamtpunkte   +3", TextOf("HighScoreTotal"));
         Assert.StartsWith("Erster", TextOf("RowName"));
+
+        // The language is kept after a restart.
+        TestGame.Boot(PlayerPrefs.Folder);
+        Assert.True(TestGame.Until(TestGame.InputFree, 60));
+        OpenMenu();
+        Host.Run("click MenuSettings");
+        Assert.Equal("Gesamtpunkte   +3", TextOf("HighScoreTotal"));
     }
 
     [Fact]
