@@ -47,6 +47,19 @@ public static class Course
         TheBall ball = Ball();
         Golfer(ball);
 
+        MainCamera();
+
+        // The LevelController comes before the guide, so it hears the ball's stop first.
+        Kit.Add<LevelController>(Kit.Go("LevelController"), "hole", holeCollider);
+        Kit.Go("InputManager").AddComponent<InputManager>();
+        Kit.Go("GuideController").AddComponent<GuideController>();
+
+        Stretch.Build(levelName, root);
+    }
+
+    // The main camera with its limits; its controller reads the ball and the walking zones.
+    public static void MainCamera()
+    {
         Transform lowerLeft = Kit.Go("LowerLeftCornerLimit", null, Left, Bottom).transform;
         Transform upperRight = Kit.Go("UpperRightCornerLimit", null, Right, Top).transform;
         GameObject cam = Kit.Go("Main Camera");
@@ -59,24 +72,17 @@ public static class Course
         atmosphere.volume = 0.6f;
         Kit.Add<CameraController>(cam, "lowerLeftCornerLimit", lowerLeft, "upperRightCornerLimit", upperRight,
             "atmospericAudioSource", atmosphere);
-
-        // The LevelController comes before the guide, so it hears the ball's stop first.
-        Kit.Add<LevelController>(Kit.Go("LevelController"), "hole", holeCollider);
-        Kit.Go("InputManager").AddComponent<InputManager>();
-        Kit.Go("GuideController").AddComponent<GuideController>();
-
-        Stretch.Build(levelName, root);
     }
 
     // A trigger box over the ground from x0 to x1, 8 units high, with the default camera ratio.
-    static void Zone(Transform parent, string name, float x0, float x1)
+    public static void Zone(Transform parent, string name, float x0, float x1)
     {
         GameObject zone = Kit.Go(name, parent, (x0 + x1) / 2, 3);
         Kit.Box(zone, x1 - x0, 8, true);
         zone.AddComponent<WalkingZone>();
     }
 
-    static TheBall Ball()
+    public static TheBall Ball()
     {
         GameObject go = Kit.Go("TheBall", null, 0, 0.1f);
         go.tag = "Ball";

@@ -2,8 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The end scene: the golfer walks out of the course to the right, then the end lines and the
-/// credits run on the scene's canvas (EndGameController), and the first level loads again.
+/// The end scene: the camera comes down to the golfer, he walks out of the course to the right, then
+/// the end lines and the credits run on the scene's canvas (EndGameController), and the first level
+/// loads again.
 /// </summary>
 public static class EndScene
 {
@@ -11,10 +12,12 @@ public static class EndScene
 
     public static void Build()
     {
-        GameObject cam = Kit.Go("Main Camera");
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(3, 2, -18);
-        cam.AddComponent<Camera>().fieldOfView = 18;
+        // The camera's parts, as a level holds them.
+        Transform zones = Kit.Go("WalkingZones").transform;
+        Course.Zone(zones, "WalkingZone", Course.Left, Course.Right);
+        zones.gameObject.AddComponent<WalkingZones>();
+        Course.Ball();
+        Course.MainCamera();
 
         GameObject golfer = Kit.Go("Zucko", null, 0, 0);
         ZuckoAnimationController anim = Kit.Add<ZuckoAnimationController>(golfer, "minTimeForIdleSwitch", 4f, "maxTimeForIdleSwitch", 9f);

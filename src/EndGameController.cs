@@ -2,9 +2,10 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Runs the end scene: the game-finished event is reported, the golfer walks out of the course,
-/// then the end lines are typed out and the credits scroll after them. EngGameCreditsText goes back
-/// to the first level when the credits end.
+/// Runs the end scene: the game-finished event is reported, the camera comes down from the menu
+/// height onto the golfer, as at a level's start, the golfer walks out of the course, then the end
+/// lines are typed out and the credits scroll after them. EngGameCreditsText goes back to the first
+/// level when the credits end.
 /// </summary>
 public class EndGameController : MonoBehaviour
 {
@@ -20,7 +21,9 @@ public class EndGameController : MonoBehaviour
     {
         AnayliticManager.ReportGameFinished(Mathf.RoundToInt(Time.realtimeSinceStartup));
         yield return null;
-        walkOut.WalkOut(() => StartCoroutine(EndLinesAndCredits()));
+        CameraController cameraController = Camera.main.GetComponent<CameraController>();
+        cameraController.InitializeStartingPositionEnd(FindObjectOfType<ZuckoController>().transform.position, cameraController.transform.position.z);
+        cameraController.MenuSwitchCamera(offset => { }, () => walkOut.WalkOut(() => StartCoroutine(EndLinesAndCredits())));
     }
 
     /// <summary>

@@ -203,7 +203,13 @@ public class LevelController : MonoBehaviour
     private void LoadNextLevel()
     {
         int next = SceneSwitcher.instance.GetCurrentLevel() + 1;
-        if (next < SceneSwitcher.instance.GetSceneListItems().Count)
+        int count = SceneSwitcher.instance.GetSceneListItems().Count;
+        // A demo build ends after its last demo level.
+        if (Utils.isDemoBuild())
+        {
+            count = Mathf.Min(count, Utils.NUM_OF_DEMO_LEVELS);
+        }
+        if (next < count)
         {
             SceneSwitcher.instance.LoadLevel(next);
         }

@@ -9,15 +9,19 @@ public class EndGameTests
         System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<Text>(), t => t.gameObject.name == name);
 
     [Fact]
-    public void LastHoleRunsEndLinesAndCreditsThenFirstLevel()
+    public void DemoLastHoleRunsEndLinesAndCreditsThenFirstLevel()
     {
-        TestGame.PlayLevel("Level30");
+        TestGame.PlayLevel("Level05");
         TheBall ball = TestGame.Find<TheBall>();
         ball.transform.position = new Vector3(30, 0.3f, 0);
         ball.executeShot(Vector2.zero);
+        // The demo ends after its last level.
         Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == "End", 10));
-        // The golfer walks out of the course before the lines start.
+        // The camera comes down from the menu height onto the golfer, who then walks out of the
+        // course before the lines start.
+        Assert.True(TestGame.Until(() => Camera.main.transform.position.y > 10, 1));
         Assert.True(TestGame.Until(() => TestGame.Find<ZuckoEndGameController>()?.transform.position.x > 5, 20));
+        Assert.InRange(Camera.main.WorldToScreenPoint(TestGame.Find<ZuckoEndGameController>().transform.position).y, 0, Screen.height);
 
         string last = LocalizationManager.instance.GetLocalizedValue("GameEnd6");
         Assert.True(TestGame.Until(() => ActiveText("EndLine")?.text.Contains(last) == true, 60));
