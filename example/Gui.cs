@@ -53,7 +53,7 @@ public static class Gui
 
         // The main menu: its buttons slide down into place as they fade in.
         RectTransform menuRect = Kit.Rect("MainMenu", canvas, 0, 0, 1920, 1080);
-        MainMenu menu = Kit.Add<MainMenu>(menuRect.gameObject, "radioPanel", radio);
+        MainMenu menu = Kit.Add<MainMenu>(menuRect.gameObject, "radioPanel", radio, "wikiPanel", wiki);
         RectTransform buttonsRect = Kit.Rect("MenuButtons", menuRect, 0, 400, 1300, 120);
         TweenFadeButtons buttons = Kit.Add<TweenFadeButtons>(buttonsRect.gameObject,
             "tween", Kit.Add<TweenPos>(buttonsRect.gameObject, "rectTransform", buttonsRect),
@@ -61,7 +61,7 @@ public static class Gui
         Button[] menuButtons =
         {
             LabelButton("MenuSettings", buttonsRect, "Settings", -480, 0, () => { gui.DisableFullScreenScroll(); settings.ShowSettingsPanel(); }),
-            LabelButton("MenuWiki", buttonsRect, "Wiki", -160, 0, () => { gui.DisableFullScreenScroll(); wiki.ShowWIki(SceneSwitcher.instance.GetCurrentLevel()); }),
+            LabelButton("MenuWiki", buttonsRect, "Wiki", -160, 0, menu.OpenWiki),
             LabelButton("MenuRadio", buttonsRect, "Radio", 160, 0, menu.FadeInRadio),
             LabelButton("MenuReset", buttonsRect, "Reset", 480, 0, gui.ResetLevel),
         };

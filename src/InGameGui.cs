@@ -27,6 +27,8 @@ public class InGameGui : MonoBehaviour
     [SerializeField] private GameObject[] storyPages;
 
     private bool openMenuButtonShown;
+    // What the input last asked for the button: whether its state lets the menu open.
+    private bool inputFree;
     private bool menuOpen;
     private bool levelSelectReady;
     private InputManager input;
@@ -45,6 +47,7 @@ public class InGameGui : MonoBehaviour
     /// </summary>
     public void SetOpenMenuButtonActive(bool active)
     {
+        inputFree = active;
         if (menuOpen || active == openMenuButtonShown)
         {
             return;
@@ -81,11 +84,12 @@ public class InGameGui : MonoBehaviour
 
     /// <summary>
     /// After the first stop in the guide the menu button comes in, so the extra step can point to
-    /// it.
+    /// it, but only while the level's input is free: a stop in the hole or before a walk keeps it
+    /// out.
     /// </summary>
     public void CameraPanFinishedGuide()
     {
-        SetOpenMenuButtonActive(true);
+        SetOpenMenuButtonActive(inputFree);
     }
 
     /// <summary>

@@ -8,6 +8,7 @@ public class MainMenu : FadePanel
     public static MainMenu instance;
 
     [SerializeField] private FadePanel radioPanel;
+    [SerializeField] private WikiPanel wikiPanel;
 
     void Awake()
     {
@@ -25,6 +26,16 @@ public class MainMenu : FadePanel
     {
         FadeOutContent(() => gameObject.SetActive(false));
         radioPanel.FadeInContent(null);
+    }
+
+    /// <summary>
+    /// Opens the wiki on the current level's page; the level select behind it takes no touches
+    /// until the wiki closes.
+    /// </summary>
+    public void OpenWiki()
+    {
+        InGameGui.instance.DisableFullScreenScroll();
+        wikiPanel.ShowWIki(SceneSwitcher.instance.GetCurrentLevel());
     }
 
     /// <summary>

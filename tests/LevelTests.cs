@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -52,8 +53,17 @@ public class LevelTests
     public void HoleSavesBestScoreAndLoadsNextLevel()
     {
         TestGame.PlayLevel();
+        Button menu = Array.Find(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.gameObject.name == "MenuOpenClose");
         Drag(-372, -215);
-        Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == "Level02", 30));
+        // In one: the menu button stays out until the next level gives input.
+        bool menuWithoutInput = false;
+        Assert.True(TestGame.Until(() =>
+        {
+            menuWithoutInput |= menu.interactable && !TestGame.InputFree();
+            return SceneManager.GetActiveScene().name == "Level02" && TestGame.InputFree();
+        }, 60));
+        Assert.False(menuWithoutInput);
+        Assert.True(menu.interactable);
         Assert.Equal(1, GamePrefManager.GetSceneScore("Level01"));
         Assert.True(AchievementManager.instance.IsTaskCompleted(AchievementManager.AchievementID.FirstHole));
 
