@@ -21,6 +21,23 @@ using UnityEngine;
 //          glass (GlassController + SpineBreakAchievement) x=20, ActiveDoor x=25
 // Level09  SeagullController x=6, underground tunnel x=15..27 (EnteringUndergroundController: the radio
 //          pauses while the golfer is past x=15)
+// Level10  NotStationaryLiftController x=4.2..5.8 as on Level05; MetroSwitch: the station x=14..25 y<3 (a ball
+//          entering pauses the radio until the golfer passes x=25), the train x=18..22, 1.2 high, whose railed
+//          roof throws the switch (cinematic camera, the signal flag x=23.5 goes up, MetroBoy x=16 runs off)
+// Level11  ThreePlatforms: the first x=14..16 at y=8 (above the walking zones, so the golfer flies and lands on
+//          it) sinks to y=4 as the second x=18..20 rises from y=4 to 8, the third x=22..24 at y=8;
+//          RuinController divider x=25.5 (the golfer crosses it followed by the camera)
+// Level12  RukaController: the palm x=18..22 at y=8 tilts with the golfer, the ball and its flag; MaskController
+//          house x=4..7 (its mask shows while the golfer is in it); ColliderController gate x=15, open once a ball
+//          enters x=13.1..14.9
+// Level13  flight nodes as on Level08; MoovingStepsController steps x=14..19 rising from y=0 to 1 onto a landing
+//          x=19..21; HorizontalGlassController glass floor x=22..26 at y=8
+// Level14  RampaScript ramp x=4..6 up to y=0.6; SimpleMoovinSteps x=15..19 rising to y=1.25 onto a landing
+//          x=19..21; CarryingGarbageController bags at y=6 moving left from x=26 to 14
+// Level15  MuseumHiddeRoom switch x=4 slides the floor x=14..18 at y=1.4 to x=18..22 and fades the covers of the
+//          room under it; BasketaballAchievement hoop at (23, 4)
+// Level16  SomaMusicController x=24: muffled until the door switch x=4 opens the door x=14, open for good once
+//          the glass x=20 breaks
 public static class Stretch
 {
     public static void Build(string levelName, Transform root)
@@ -52,6 +69,27 @@ public static class Stretch
                 break;
             case "Level09":
                 Underground(root, zucko);
+                break;
+            case "Level10":
+                LiftAndMetro(root);
+                break;
+            case "Level11":
+                PlatformsAndRuin(root);
+                break;
+            case "Level12":
+                HandMaskAndGate(root);
+                break;
+            case "Level13":
+                StepsAndFloorGlass(root);
+                break;
+            case "Level14":
+                SimpleStepsRampAndGarbage(root);
+                break;
+            case "Level15":
+                MuseumAndBasket(root);
+                break;
+            case "Level16":
+                MuffledMusic(root);
                 break;
         }
     }
@@ -123,12 +161,7 @@ public static class Stretch
 
     static void FinishedCarriers(Transform root)
     {
-        GameObject lift = Kit.Go("Lift", root, 5, 0);
-        Transform cabine = Kit.Go("Cabine", lift.transform).transform;
-        Kit.Box(Kit.Go("Floor", cabine, 0, -0.05f), 1.6f, 0.1f);
-        Kit.Box(Kit.Go("ShaftWall", root, 5.85f, 0.6f), 0.1f, 1.2f);
-        Kit.Add<LiftController>(lift, "firstPosition", Mark(lift.transform, "Bottom", 0, 0), "secondPosition", Mark(lift.transform, "Top", 0, 4),
-            "cabine", cabine, "floorCollider", Kit.Box(Kit.Go("FloorTrigger", cabine, 0, 0.2f), 1.6f, 0.4f, true));
+        Lift<LiftController>(root);
 
         GameObject platform = Kit.Go("SinglePlatform", root, 17, 0);
         Kit.Box(Kit.Go("Deck", platform.transform, 0, -0.1f), 2, 0.2f);
@@ -191,26 +224,10 @@ public static class Stretch
 
     static void DoorsAndGlass(Transform root)
     {
-        GameObject button = Kit.Go("DoorSwitch", root, 4, 0.3f);
-        Kit.Box(button, 0.3f, 0.6f, true);
-        GameObject door = Kit.Go("Door", root, 14, 1.5f);
-        Kit.Box(door, 0.3f, 3);
-        Kit.Spine(button, new object[] { Kit.Add<SwitchDoorController>(button, "door", door.transform,
-            "closedPosition", Mark(root, "DoorClosed", 14, 1.5f), "openedPosition", Mark(root, "DoorOpened", 14, 4.6f), "nodeID", 8) });
-
-        // Flight nodes 2 apart at y=1 from x=-2 to 28; node 8 stands in the door.
-        GameObject grid = Kit.Go("FlyingGrid", root);
-        Transform nodes = Kit.Go("Nodes", grid.transform).transform;
-        for (int i = 0; i < 16; i++)
-            Kit.Go("Node" + i, nodes, -2 + 2 * i, 1);
-        Kit.Add<AdvanceFlyingGrid>(grid, "nodes", nodes, "linkDistance", 2.1f);
-
-        GameObject glass = Kit.Go("Glass", root, 20, 1);
-        glass.tag = Tags.WINDOW;
-        Kit.Box(glass, 0.2f, 2, true);
-        GlassController pane = Kit.Add<GlassController>(glass, "glassCollider", Kit.Box(Kit.Go("Pane", glass.transform), 0.2f, 2),
-            "breakZone", Kit.Box(Kit.Go("BreakZone", glass.transform), 0.6f, 2, true));
-        Kit.Spine(glass, new object[] { pane }, "wholeAnimationName", 1f);
+        DoorSwitch(root);
+        // Node 8 stands in the door.
+        FlyingGrid(root);
+        GlassController pane = Glass(root);
         Kit.Add<SpineBreakAchievement>(Kit.Go("SpineBreakAchievement", root), "spineList", new[] { pane });
 
         GameObject activeDoor = Kit.Go("ActiveDoor", root, 25, 1.5f);
@@ -232,6 +249,212 @@ public static class Stretch
         Kit.Box(Kit.Go("Ceiling", tunnel.transform, 6, 3.5f), 12, 0.3f);
         Kit.Add<EnteringUndergroundController>(tunnel, "reverbZone", tunnel.AddComponent<AudioReverbZone>(), "zucko", zucko,
             "undergroundLimit", Mark(tunnel.transform, "UndergroundLimit", 0, 0));
+    }
+
+    // A lift at x=5 that rides up to y=4; a wall at x=5.85 stops rolling balls on its floor.
+    static void Lift<T>(Transform root) where T : LiftController
+    {
+        GameObject lift = Kit.Go("Lift", root, 5, 0);
+        Transform cabine = Kit.Go("Cabine", lift.transform).transform;
+        Kit.Box(Kit.Go("Floor", cabine, 0, -0.05f), 1.6f, 0.1f);
+        Kit.Box(Kit.Go("ShaftWall", root, 5.85f, 0.6f), 0.1f, 1.2f);
+        Kit.Add<T>(lift, "firstPosition", Mark(lift.transform, "Bottom", 0, 0), "secondPosition", Mark(lift.transform, "Top", 0, 4),
+            "cabine", cabine, "floorCollider", Kit.Box(Kit.Go("FloorTrigger", cabine, 0, 0.2f), 1.6f, 0.4f, true));
+    }
+
+    // The door switch at x=4 opens the door at x=14 (flight node 8).
+    static SwitchDoorController DoorSwitch(Transform root)
+    {
+        GameObject button = Kit.Go("DoorSwitch", root, 4, 0.3f);
+        Kit.Box(button, 0.3f, 0.6f, true);
+        GameObject door = Kit.Go("Door", root, 14, 1.5f);
+        Kit.Box(door, 0.3f, 3);
+        SwitchDoorController controller = Kit.Add<SwitchDoorController>(button, "door", door.transform,
+            "closedPosition", Mark(root, "DoorClosed", 14, 1.5f), "openedPosition", Mark(root, "DoorOpened", 14, 4.6f), "nodeID", 8);
+        Kit.Spine(button, new object[] { controller });
+        return controller;
+    }
+
+    // Flight nodes 2 apart at y=1 from x=-2 to 28.
+    static void FlyingGrid(Transform root)
+    {
+        GameObject grid = Kit.Go("FlyingGrid", root);
+        Transform nodes = Kit.Go("Nodes", grid.transform).transform;
+        for (int i = 0; i < 16; i++)
+            Kit.Go("Node" + i, nodes, -2 + 2 * i, 1);
+        Kit.Add<AdvanceFlyingGrid>(grid, "nodes", nodes, "linkDistance", 2.1f);
+    }
+
+    // A glass pane x=20, 2 high.
+    static GlassController Glass(Transform root)
+    {
+        GameObject glass = Kit.Go("Glass", root, 20, 1);
+        glass.tag = Tags.WINDOW;
+        Kit.Box(glass, 0.2f, 2, true);
+        GlassController pane = Kit.Add<GlassController>(glass, "glassCollider", Kit.Box(Kit.Go("Pane", glass.transform), 0.2f, 2),
+            "breakZone", Kit.Box(Kit.Go("BreakZone", glass.transform), 0.6f, 2, true));
+        Kit.Spine(glass, new object[] { pane }, "wholeAnimationName", 1f);
+        return pane;
+    }
+
+    static void LiftAndMetro(Transform root)
+    {
+        Lift<NotStationaryLiftController>(root);
+
+        // Rails at the ends of the train's roof go when the switch is thrown; the camera limits that it
+        // moves are the course's.
+        GameObject station = Kit.Go("Metro", root, 19.5f, 1.5f);
+        Kit.Box(station, 11, 3, true);
+        Transform train = Kit.Go("Train", root, 20, 0.6f).transform;
+        Kit.Box(train.gameObject, 4, 1.2f);
+        GameObject flag = Kit.Go("SignalFlag", root, 23.5f, 1.5f);
+        flag.AddComponent<SpriteRenderer>().sprite = Kit.Sprite("flag");
+        Kit.Add<MetroSwitch>(station, "bottomLeft", GameObject.Find("LowerLeftCornerLimit").transform,
+            "topRight", GameObject.Find("UpperRightCornerLimit").transform,
+            "secondBottomLeft", Mark(root, "MetroLowerLeft", Course.Left, Course.Bottom - 3), "secondTopRight", Mark(root, "MetroUpperRight", Course.Right, Course.Top + 5),
+            "safeCollider1", Kit.Box(Kit.Go("RoofRailLeft", train, -1.95f, 0.75f), 0.1f, 0.3f), "safeCollider2", Kit.Box(Kit.Go("RoofRailRight", train, 1.95f, 0.75f), 0.1f, 0.3f),
+            "flag", flag, "secondFlagPosition", Mark(root, "SignalFlagSwitched", 23.5f, 3), "trainRoof", Kit.Box(Kit.Go("TrainRoof", train, 0, 0.75f), 4, 0.3f, true),
+            "bestCameraTransform", Mark(root, "MetroCamera", 20, 1), "reverbZone", station.AddComponent<AudioReverbZone>(), "exitPosition", Mark(root, "MetroExit", 25, 0));
+
+        GameObject boy = Kit.Go("MetroBoy", root, 16, 0);
+        MetroBoy metroBoy = Kit.Add<MetroBoy>(boy, "runTarget", Mark(root, "MetroBoyGone", 12, 0));
+        Kit.Spine(boy, new object[] { metroBoy }, "readyAnimationName", 1f, "runAnimationName", 0.6f);
+    }
+
+    static void PlatformsAndRuin(Transform root)
+    {
+        Transform p = Kit.Go("ThreePlatforms", root).transform;
+        GameObject first = Platform(p, "FirstPlatform", 15, 8);
+        Kit.Add<ThreePlatforms>(p.gameObject, "FirstPlatform", first, "SecondPlatform", Platform(p, "SecondPlatform", 19, 4),
+            "FirstPlatformBotPos", Mark(p, "FirstPlatformBottom", 15, 4), "SecondPlatformTopPos", Mark(p, "SecondPlatformTop", 19, 8),
+            "ThirdPlatform", Platform(p, "ThirdPlatform", 23, 8), "triggerCollider", Kit.Box(Kit.Go("Trigger", first.transform, 0, 0.15f), 2, 0.3f, true));
+
+        // A black cover over the ruin, off while the golfer crosses; the reverb line lies under the
+        // ground, so the radio plays on.
+        GameObject ruin = Kit.Go("Ruin", root, 25.5f, 0);
+        GameObject cover = Kit.Go("BlackCover", ruin.transform, 2, 2);
+        cover.AddComponent<SpriteRenderer>().size = new Vector2(4, 4);
+        GameObject flare = Kit.Go("Flare", ruin.transform, 2, 1);
+        flare.AddComponent<ParticleSystem>();
+        Kit.Add<RuinController>(ruin, "dividerLine", ruin.transform, "reverbZoneDividerLine", Mark(ruin.transform, "RuinFloor", 0, -0.5f),
+            "uperRightCorner", GameObject.Find("UpperRightCornerLimit"), "blackCover", cover, "flare", flare, "reverbZone", ruin.AddComponent<AudioReverbZone>());
+    }
+
+    static void HandMaskAndGate(Transform root)
+    {
+        GameObject ruka = Kit.Go("Ruka", root, 20, 8);
+        Transform hand = Kit.Go("Hand", ruka.transform).transform;
+        Kit.Box(Kit.Go("Palm", hand, 0, -0.1f), 4, 0.2f);
+        GameObject flag = Kit.Go("HandFlag", root, 21.6f, 8.6f);
+        flag.AddComponent<SpriteRenderer>().sprite = Kit.Sprite("flag");
+        Kit.Add<RukaController>(ruka, "hand", hand, "flagAndHole", flag.transform, "floorCollider", Kit.Box(Kit.Go("PalmFloor", hand, 0, 0.3f), 4, 0.6f, true));
+
+        GameObject house = Kit.Go("HouseMask", root, 5.5f, 1.5f);
+        house.AddComponent<SpriteMask>();
+        Kit.Add<MaskController>(house, "collider2D", Kit.Box(house, 3, 3, true));
+
+        GameObject gateTrigger = Kit.Go("GateTrigger", root, 14, 0.5f);
+        Kit.Box(gateTrigger, 1.8f, 1, true);
+        Kit.Add<ColliderController>(gateTrigger, "myCollider2D", Kit.Box(Kit.Go("Gate", root, 15, 0.75f), 0.2f, 1.5f), "enableOrDisable", false);
+    }
+
+    static void StepsAndFloorGlass(Transform root)
+    {
+        FlyingGrid(root);
+
+        // Steps 0.5 wide and 0.25 high at 1 unit a second; a ball that touches them short of x=18.5
+        // rides.
+        GameObject escalator = Kit.Go("MoovingSteps", root, 14, 0);
+        GameObject step = Kit.Go("StepPrefab", root);
+        step.SetActive(false);
+        Kit.Add<SingleStepController>(step, "spriteRenderer", step.AddComponent<SpriteRenderer>(), "collider", Kit.Edge(step, Vector2.zero, new Vector2(0.5f, 0)));
+        Kit.Add<MoovingStepsController>(escalator, "startCount", 2, "middleCount", 4, "endCount", 2,
+            "maskStart", Kit.Go("MaskStart", escalator.transform).AddComponent<SpriteMask>(), "maskEnd", Kit.Go("MaskEnd", escalator.transform).AddComponent<SpriteMask>(),
+            "stepPrefab", step.GetComponent<SingleStepController>(), "triggerCollider", Kit.Box(Kit.Go("Trigger", escalator.transform, 2.25f, 0.8f), 4.5f, 1.6f, true),
+            "stepsCollider", Kit.Box(Kit.Go("Steps", escalator.transform, 2.5f, 0.75f), 5, 1.5f, true), "stepOffset", new Vector2(0.5f, 0.25f), "speedFactor", 2f);
+        Kit.Box(Kit.Go("Landing", root, 20, 0.5f), 2, 1);
+
+        // Above the walking zones, so the golfer flies to a ball on the glass.
+        GameObject glass = Kit.Go("FloorGlass", root, 24, 8);
+        Kit.Box(glass, 4, 0.6f, true);
+        HorizontalGlassController pane = Kit.Add<HorizontalGlassController>(glass, "glassCollider", Kit.Box(Kit.Go("Pane", glass.transform), 4, 0.1f),
+            "topZuckoBreakZone", Kit.Box(Kit.Go("TopBreakZone", glass.transform, 0, 0.3f), 4, 0.6f, true),
+            "leftLimitPosition", Mark(glass.transform, "LeftLimit", -1.8f, 0.2f), "rightLimitPosition", Mark(glass.transform, "RightLimit", 1.8f, 0.2f));
+        Kit.Spine(glass, new object[] { pane });
+    }
+
+    static void SimpleStepsRampAndGarbage(Transform root)
+    {
+        GameObject ramp = Kit.Go("Ramp", root, 4, 0);
+        Kit.Edge(ramp, Vector2.zero, new Vector2(2, 0.6f), new Vector2(2, 0));
+        Kit.Box(Kit.Go("RampTrigger", ramp.transform, 0.3f, 0.3f), 0.6f, 0.6f, true).gameObject.AddComponent<RampaScript>();
+
+        // Drawn steps 0.5 wide and 0.25 high at 1 unit a second; a ball entering x=15..16 rides.
+        GameObject escalator = Kit.Go("SimpleMoovinSteps", root, 15, 0);
+        BoxCollider2D trigger = Kit.Box(escalator, 1, 0.6f, true);
+        trigger.offset = new Vector2(0.5f, 0.3f);
+        GameObject step = Kit.Go("Step", escalator.transform);
+        Transform maskStart = Kit.Go("MaskStart", escalator.transform).transform;
+        Transform maskEnd = Kit.Go("MaskEnd", escalator.transform).transform;
+        Kit.Go("StartPoint", maskStart);
+        Kit.Go("EndPoint", maskEnd);
+        Kit.Add<SimpleMoovinSteps>(escalator, "stepPrefab", step.AddComponent<SpriteRenderer>(), "startCount", 2, "middleCount", 4, "endCount", 2,
+            "minOrderInLayer", 10, "stepWidth", 0.5f, "stepVerticalMove", 0.25f, "speed", 1f,
+            "maskStart", maskStart.gameObject.AddComponent<SpriteMask>(), "maskEnd", maskEnd.gameObject.AddComponent<SpriteMask>(),
+            "triggerCollider", trigger, "zuckoShouldRideCollider", Kit.Box(Kit.Go("RideZone", escalator.transform, -0.5f, 1), 2, 2, true),
+            "cameraZPozition", -20f);
+        Kit.Box(Kit.Go("Landing", root, 20, 0.625f), 2, 1.25f);
+
+        GameObject bag = Kit.Go("GarbageBag", root, 26, 6.3f);
+        bag.AddComponent<SpriteRenderer>().sprite = Kit.Sprite("garbage_bag");
+        Kit.Add<CarryingGarbageController>(Kit.Go("GarbageBelt", root, 20, 6), "garbageBag", bag,
+            "leftLimit", Mark(root, "GarbageLeft", 14, 6), "rightLimit", Mark(root, "GarbageRight", 26, 6), "speed", 2f, "numberOfBags", 4);
+    }
+
+    static void MuseumAndBasket(Transform root)
+    {
+        GameObject button = Kit.Go("MuseumSwitch", root, 4, 0.3f);
+        Kit.Box(button, 0.3f, 0.6f, true);
+        GameObject floor = Kit.Go("MovingFloor", root, 16, 1.4f);
+        Kit.Box(floor, 4, 0.2f);
+        MuseumHiddeRoom room = Kit.Add<MuseumHiddeRoom>(button, "cover", Cover(root, "Cover", 15), "cover2", Cover(root, "Cover2", 17),
+            "movingFloor", floor.transform, "closedPosition", Mark(root, "FloorClosed", 16, 1.4f), "openedPosition", Mark(root, "FloorOpened", 20, 1.4f));
+        Kit.Spine(button, new object[] { room });
+
+        // A board behind the hoop.
+        GameObject hoop = Kit.Go("Hoop", root, 23, 4);
+        Kit.Box(hoop, 0.6f, 0.3f, true);
+        hoop.AddComponent<BasketaballAchievement>();
+        Kit.Box(Kit.Go("Board", hoop.transform, 0.45f, 0.5f), 0.1f, 1.2f);
+    }
+
+    static void MuffledMusic(Transform root)
+    {
+        SwitchDoorController door = DoorSwitch(root);
+        GlassController glass = Glass(root);
+        // The music behind the door plays from the start, muffled.
+        GameObject music = Kit.Go("SomaMusic", root, 24, 1);
+        AudioSource source = music.AddComponent<AudioSource>();
+        source.clip = Kit.Clip("soma_music", 180);
+        source.loop = true;
+        source.volume = 0.2f;
+        source.Play();
+        music.AddComponent<AudioLowPassFilter>().cutoffFrequency = 800;
+        Kit.Add<SomaMusicController>(music, "switchDoorController", door, "glassController", glass, "maxVolume", 0.8f, "maxCuttOff", 22000f);
+    }
+
+    static SpriteRenderer Cover(Transform root, string name, float x)
+    {
+        SpriteRenderer cover = Kit.Go(name, root, x, 0.7f).AddComponent<SpriteRenderer>();
+        cover.size = new Vector2(2, 1.4f);
+        return cover;
+    }
+
+    static GameObject Platform(Transform parent, string name, float x, float y)
+    {
+        GameObject platform = Kit.Go(name, parent, x, y);
+        Kit.Box(Kit.Go("Deck", platform.transform, 0, -0.1f), 2, 0.2f);
+        return platform;
     }
 
     static Transform Mark(Transform parent, string name, float x, float y)
