@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Hazards, the cow, carriers and scenery on the host's course (levels 02-08, see example/Stretch.cs).
+/// Hazards, the cow, carriers and scenery on the host's course (levels 02-16, see example/Stretch.cs).
 /// A shot is played from a chosen spot, as the golfer would play it, so its place is the last shot's.
 /// </summary>
 public class HazardTests
@@ -71,6 +71,31 @@ public class HazardTests
         ShotFrom(3.5f, 0.1f, new Vector2(0.3f, 0));
         Assert.True(TestGame.Until(TestGame.InputFree, 30));
         Assert.True(Ball.transform.position.x > 18.5f);
+    }
+
+    [Fact]
+    public void EscalatorCarriesBallToItsLanding()
+    {
+        TestGame.PlayLevel("Level13");
+        ShotFrom(12.5f, 0.1f, new Vector2(0.3f, 0));
+        Assert.True(TestGame.Until(TestGame.InputFree, 40));
+        Assert.True(Ball.transform.position.x > 19 && Ball.transform.position.y > 1);
+    }
+
+    [Fact]
+    public void HiddenRoomSwitchAndHoopReportTheirAchievements()
+    {
+        TestGame.PlayLevel("Level15");
+        AchievementManager achievements = AchievementManager.instance;
+        Assert.False(achievements.IsTaskCompleted(AchievementManager.AchievementID.SecretBasement));
+        ShotFrom(2, 0.1f, new Vector2(0.5f, 0));
+        Assert.True(TestGame.Until(TestGame.InputFree, 30));
+        Assert.True(achievements.IsTaskCompleted(AchievementManager.AchievementID.SecretBasement));
+
+        Assert.False(achievements.IsTaskCompleted(AchievementManager.AchievementID.BasketBall));
+        ShotFrom(23, 5.5f, Vector2.zero);
+        Assert.True(TestGame.Until(TestGame.InputFree, 30));
+        Assert.True(achievements.IsTaskCompleted(AchievementManager.AchievementID.BasketBall));
     }
 
     [Fact]
