@@ -1,6 +1,5 @@
 using System.Text;
 using GooglePlayGames;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
