@@ -25,6 +25,10 @@ public class LevelController : MonoBehaviour
     private int strokes;
     private bool levelFinished;
     private bool hazardInProgress;
+    // The lie given at the last stop, and the one the last shot was taken from, which a
+    // hazard's return gives back.
+    private SurfaceType lie;
+    private SurfaceType shotLie;
     private ControlObjectResume activeCarrier;
     private ResetableGameObject[] resetables;
 
@@ -46,6 +50,7 @@ public class LevelController : MonoBehaviour
         ball.onShotCallback += () =>
         {
             strokes++;
+            shotLie = lie;
             if (guide != null)
             {
                 guide.HideExtraStep();
@@ -124,7 +129,8 @@ public class LevelController : MonoBehaviour
         }
         // Sand is read at the stop, while the ball's last contacts are known; a shot sets the
         // surface back to normal.
-        ball.setSurface(System.Array.Exists(sandColliders, c => c.IsTouching(ballCollider)) ? SurfaceType.Sand : SurfaceType.Normal);
+        lie = System.Array.Exists(sandColliders, c => c.IsTouching(ballCollider)) ? SurfaceType.Sand : SurfaceType.Normal;
+        ball.setSurface(lie);
 
         foreach (DelayedBallStopMovement delay in FindObjectsOfType<DelayedBallStopMovement>())
         {
@@ -180,6 +186,7 @@ public class LevelController : MonoBehaviour
     {
         hazardInProgress = false;
         ball.resetToLast();
+        ball.setSurface(lie = shotLie);
         player.HazardOccured();
         cameraController.StopFolowing();
         AchievementManager.instance.TryToTriggerAchievement(AchievementManager.AchievementID.FirstHazard);
@@ -231,6 +238,7 @@ public class LevelController : MonoBehaviour
             rabbit.ResetState();
         }
         ball.resetToStart();
+        ball.setSurface(lie = SurfaceType.Normal);
         player.transform.position = playerStartPosition;
         player.ResetState();
         cameraController.ResetCameraState();

@@ -113,6 +113,26 @@ public class LevelTests
     }
 
     [Fact]
+    public void ResetAndHazardReturnGiveTheBallTheLieOfItsSpot()
+    {
+        TestGame.PlayLevel();
+        ShootAndSettle(-260, -80);
+        Assert.True(TestGame.Until(() => Host.Click("MenuOpenClose"), 5));
+        Host.Wait(3);
+        Host.Run("click MenuReset");
+        Assert.True(TestGame.Until(() => Ball.transform.position.x < 1, 5));
+        Assert.Equal(SurfaceType.Normal, Kit.Get<SurfaceType>(Ball, "currentSurface"));
+
+        // Into the goo from the sand: the ball goes back into the sand.
+        TestGame.PlayLevel("Level03");
+        ShootAndSettle(-220, -140);
+        Vector3 inSand = Ball.transform.position;
+        ShootAndSettle(-260, -100);
+        Assert.Equal(inSand, Ball.transform.position);
+        Assert.Equal(SurfaceType.Sand, Kit.Get<SurfaceType>(Ball, "currentSurface"));
+    }
+
+    [Fact]
     public void CameraPansZoomsGlidesAndReturnsOnDoubleTap()
     {
         TestGame.PlayLevel();
