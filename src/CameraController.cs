@@ -151,7 +151,7 @@ public class CameraController : MonoBehaviour
 
     public void InitializeStartingPositionEnd(Vector3 position, float cameraZ)
     {
-        bottomPosition = GetBestCameraPositionForPosition(new Vector3(position.x, position.y, transform.position.z), cameraZ);
+        bottomPosition = GetSafeCameraPosition(GetBestCameraPositionForPosition(new Vector3(position.x, position.y, transform.position.z), cameraZ));
 
         float cameraStartingPosition = GetCameraMenuUpYPosition();
         transform.position = new Vector3(bottomPosition.x, cameraStartingPosition, transform.position.z);

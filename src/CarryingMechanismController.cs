@@ -103,9 +103,9 @@ public class CarryingMechanismController : MonoBehaviour
         {
             hand.transform.position += moveOffset;     
 
-            // Barrel arms move with currentSpeed, so the wrap edge depends on direction. After a
-            // stop (direction 0) they wrap as if moving right.
-            if(direction < 0)
+            // Barrel arms move with currentSpeed, so the wrap edge follows its sign, also while a
+            // switch eases it through zero. At rest they wrap as if moving right.
+            if(currentSpeed < 0)
             {
                 if (hand.transform.position.x < leftLimit.position.x)
                 {
@@ -127,7 +127,7 @@ public class CarryingMechanismController : MonoBehaviour
         {
             hand.transform.position -= moveOffset;
 
-            if (direction > 0)
+            if (currentSpeed > 0)
             {
                 if (hand.transform.position.x < leftLimit.position.x)
                 {

@@ -76,6 +76,7 @@ public class HorizontalGlassController : ControlObjectResume
         spineAnimationState.SetAnimation(0, wholeAnimationName, true);
         broken = false;
         glassCollider.enabled = false;
+        zuckoComing = false;
     }
 
     void OnTriggerEnter2D(Collider2D other)

@@ -124,6 +124,10 @@ public class InputManager : MonoBehaviour, InputInterface
                                 player.StartShotProcessInput();
                             });
                         }
+                        else if (Input.GetMouseButtonUp(0))
+                        {
+                            switchInputStateTo(State.FREE);
+                        }
                     }
                     else
                     {
@@ -425,6 +429,10 @@ public class InputManager : MonoBehaviour, InputInterface
                             {
                                 player.StartShotProcessInput();
                             });
+                        }
+                        else if (Input.GetTouch(0).phase == TouchPhase.Ended)
+                        {
+                            switchInputStateTo(State.FREE);
                         }
                     }
                     else

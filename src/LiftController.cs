@@ -44,6 +44,7 @@ public class LiftController : ControlObjectFinished
     public override void ResetState()
     {
         StopAllCoroutines();
+        StopSoundLoop();
         InitialState();
     }
 
@@ -73,9 +74,14 @@ public class LiftController : ControlObjectFinished
             }
             yield return null;
         }
+        // The last frame of the loop can stop short of the target, so the ride ends on it.
+        cabine.position = position;
 
         if (isFull)
         {
+            zucko.transform.position = position + offset;
+            ball.transform.position = position + offset;
+            camController.transform.position = initialCamPosition + position - startPos;
             zucko.SeFinishTransportation();
             zucko.RefreshOrientation();
             ControlFinished();

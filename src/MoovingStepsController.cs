@@ -145,6 +145,13 @@ public class MoovingStepsController : ControlObjectResume
                     {
                         zucko.transform.SetParent(originalZuckoparent, true);
                         zucko.SeFinishTransportation();
+                        // A ball still riding is let go with the player, so its own step's wrap does
+                        // not restart it and report control a second time.
+                        if (carryingBall != null)
+                        {
+                            ball.transform.SetParent(originalParentBall);
+                            carryingBall = null;
+                        }
                         ball.ContinueMotionFrom(ball.transform.position);
                         // A small forward push keeps the released ball moving off the belt instead
                         // of resting at the edge.
@@ -156,8 +163,8 @@ public class MoovingStepsController : ControlObjectResume
                     {
                         ball.transform.SetParent(originalParentBall);
                         carryingBall = null;
-                        // When the player rode along, control was already finished in the branch
-                        // above, so it is not reported a second time.
+                        // When the player rides along, control is finished when the player's step
+                        // wraps, in the branch above.
                         if (!hasZucko)
                         {
                             ball.ContinueMotionFrom(ball.transform.position);
@@ -185,7 +192,7 @@ public class MoovingStepsController : ControlObjectResume
     {
         for (int i = 0; i < steps.Count; i++)
         {
-            steps[i].SetOrderInlayer(steps.Count - i);
+            steps[(currentFirstStep + i) % steps.Count].SetOrderInlayer(steps.Count - i);
         }
     }
 

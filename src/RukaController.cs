@@ -51,9 +51,9 @@ public class RukaController : ControlObjectFinished
 
         yield return StartCoroutine(RotateHand(0, rotateAngle, animationTime));
         // The swing goes from the first angle to 0.3 short of its opposite over twice the time;
-        // for example 1.3 to -1.0 over 2 seconds.
-        yield return StartCoroutine(RotateHand(rotateAngle, -(rotateAngle - 0.3f), animationTime * 2));
-        yield return StartCoroutine(RotateHand(-(rotateAngle - 0.3f), 0, animationTime));
+        // for example 1.3 to -1.0, or -1.3 to 1.0, over 2 seconds.
+        yield return StartCoroutine(RotateHand(rotateAngle, -(rotateAngle - 0.3f * Mathf.Sign(rotateAngle)), animationTime * 2));
+        yield return StartCoroutine(RotateHand(-(rotateAngle - 0.3f * Mathf.Sign(rotateAngle)), 0, animationTime));
 
         zucko.transform.SetParent(originalZuckoparent);
         ball.transform.SetParent(originalParentBall);

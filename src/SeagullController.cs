@@ -106,6 +106,8 @@ public class SeagullController : SeagullAnimController
 
     public override void ResetState() {
         transform.position = intialScenePosition;
+        // The flight's flap speed is not kept for the idle and walk clips.
+        spineAnimationState.TimeScale = 1;
         InitStartState();
         gameObject.SetActive(true);
     }

@@ -50,6 +50,8 @@ public class SomaMusicController : ResetableGameObject
 
     public override void ResetState()
     {
+        // A fade still running or waiting would overwrite the reset values.
+        StopAllCoroutines();
         audioSource.volume = minimumVolume;
         lowPassFilter.cutoffFrequency = minimumCutoff;
         lowPassFilter.enabled = true;
@@ -106,8 +108,10 @@ public class SomaMusicController : ResetableGameObject
 
     void GlassBroken()
     {
-        // The switch runs before the flag is set, because SwitchMusic does nothing once
-        // glassBroken is true.
+        // A closing fade that still waits for its delay would muffle the music again after this
+        // one, so fades in progress are stopped. The switch runs before the flag is set, because
+        // SwitchMusic does nothing once glassBroken is true.
+        StopAllCoroutines();
         SwitchMusic(true);
         glassBroken = true;
     }

@@ -62,7 +62,7 @@ public class SwitchDoorController : BaseSwitchController
                 }
                 StartCoroutine(changeStateSmooth(State.OPEN, 2, () =>
                 {
-                    PlayOffAnimation();
+                    PlayOnAnimation();
                 }));
 
                 //Trigger zucko events if any are listening

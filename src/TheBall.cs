@@ -75,9 +75,9 @@ public class TheBall : MonoBehaviour {
     }
 
     private bool isRigidbodySleeping() {
-        // Any fast frame restarts a 0.25 second grace period; below 130 deg/s spin and 0.25
-        // units/s speed the timer counts down to zero.
-        if (rb2d.angularVelocity > 130.0f || rb2d.velocity.magnitude > 0.25f) {
+        // Any fast frame restarts a 0.25 second grace period; below 130 deg/s spin either way and
+        // 0.25 units/s speed the timer counts down to zero.
+        if (Mathf.Abs(rb2d.angularVelocity) > 130.0f || rb2d.velocity.magnitude > 0.25f) {
             stillToSleep = 0.25f;
         } else {
             stillToSleep -= Time.deltaTime;

@@ -141,7 +141,6 @@ public class UrsulaController : InstantHazard {
     public override void ExecuteHazard() {
         ballEaten = true;
 
-        SoundManager.PlayClip(SoundType.Monster2Slurp, false);
         ball.EnableTrail(false);
 
         // ExecuteHazard reads eatTrackEntry, so it can only be called while the eat clip is

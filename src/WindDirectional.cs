@@ -7,6 +7,7 @@ public class WindDirectional : MonoBehaviour
 	private Collider2D collider;
 	private ParticleSystem particles;
 	private bool isEnabled = true;
+	private Vector2 appliedVector;
 
 	// Use this for initialization
 	void Start()
@@ -29,8 +30,9 @@ public class WindDirectional : MonoBehaviour
 			ConstantForce2D ball = col.GetComponent<ConstantForce2D>();
 			ball.enabled = true;
 			// The wind is added to the ball's existing constant force, so overlapping zones add
-			// together.
-			ball.force += windVector;
+			// together. The vector added is kept for the exit.
+			appliedVector = windVector;
+			ball.force += appliedVector;
 		}
 
 		Debug.Log("On TRIGGER ENTER " + col.tag);
@@ -42,12 +44,10 @@ public class WindDirectional : MonoBehaviour
 		{
 			Debug.Log("col Exit2d " + col.tag);
 			ConstantForce2D ball = col.GetComponent<ConstantForce2D>();
-			// Exit subtracts the same vector, so SetForce or RotateFor called while the ball is
-			// inside leaves a leftover force behind.
-			ball.force -= windVector;
-			// The force component is disabled on any exit, even if the ball is still inside
-			// another wind zone.
-			ball.enabled = false;
+			// Exit subtracts the vector that enter added, even if SetForce ran in between.
+			ball.force -= appliedVector;
+			// The force component stays on while another wind zone still pushes the ball.
+			ball.enabled = ball.force != Vector2.zero;
 		}
 
 		Debug.Log("ON TRIGGER EXIT " + col.tag);

@@ -183,17 +183,16 @@ public class ZuckoAnimationController : MonoBehaviour
 
     public void StartWalking(Action animationLoopStart = null)
     {
-        // Speeds the whole track, including the queued walk loop, until the transition clip
-        // completes and restores 1.
-        spineAnimationState.TimeScale = 1.3f;
         Debug.Log($"StartWalking ");
         // WALKING disables idle timers so fidgets cannot interrupt the walk.
         animState = ZuckoAnimationState.WALKING;
         TrackEntry te = spineAnimationState.SetAnimation(0, idleToWalkAnimationName, false);
+        // Only the transition clip is sped up, so an animation that replaces it before it
+        // completes plays at its own speed.
+        te.TimeScale = 1.3f;
         spineAnimationState.AddAnimation(0, walkAnimationName, true, 0f);
         te.Complete += delegate (TrackEntry trackEntry)
         {
-            spineAnimationState.TimeScale = 1f;
             animationLoopStart?.Invoke();
         };
     }

@@ -503,7 +503,7 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
         }
         else
         {
-            StartCoroutine(CompleteFlyToPos(position, 2f));
+            StartCoroutine(CompleteFlyToPos(position, 2f, skipStart));
         }
     }
 
@@ -520,11 +520,14 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
     /// Lerps over wall time, so the final frame can stop short of the target; the landing follows
     /// regardless.
     /// </summary>
-    IEnumerator CompleteFlyToPos(Vector3 position, float moveTime)
+    IEnumerator CompleteFlyToPos(Vector3 position, float moveTime, bool skipStart)
     {
-        soundController.PlayStartFlight();
-        animationController.StartFlight();
-        shadowController.fadeOut();
+        if (!skipStart)
+        {
+            soundController.PlayStartFlight();
+            animationController.StartFlight();
+            shadowController.fadeOut();
+        }
 
         float StartTime = Time.time;
         Vector3 startPos = transform.position;

@@ -98,6 +98,25 @@ public class LevelTests
     }
 
     [Fact]
+    public void ResetAsTheGolferStartsToWalkLeavesHisAnimationsAtNormalSpeed()
+    {
+        TestGame.PlayLevel();
+        var skeleton = Golfer.GetComponentInChildren<Spine.Unity.SkeletonAnimation>();
+        TestGame.Find<InputManager>().DisableInput();
+        Ball.transform.position = new Vector3(3, 0.1f, 0);
+        Ball.executeShot(Vector2.zero);
+        Assert.True(TestGame.Until(() => skeleton.AnimationState.GetCurrent(0).Animation.Name == "idleToWalkAnimationName", 5));
+        TestGame.Find<LevelController>().ResetLevel();
+        Host.Frame();
+
+        Spine.TrackEntry idle = skeleton.AnimationState.GetCurrent(0);
+        Assert.Equal("idleAnimationName", idle.Animation.Name);
+        float start = idle.TrackTime;
+        Host.Wait(1);
+        Assert.Equal(1, idle.TrackTime - start, 1);
+    }
+
+    [Fact]
     public void BallStoppedInSandTakesTheSandShot()
     {
         TestGame.PlayLevel();
