@@ -93,8 +93,8 @@ public class AnayliticManager
 
     public static void ReportGameLeave(bool leave, int time)
     {
-        // This sends under the name game_start, with time and leave parameters.
-        string eventName = "game_start";
+        // Its own event, with time and leave parameters.
+        string eventName = "game_leave";
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         parameters.Add("time", time);
         parameters.Add("leave", leave);

@@ -56,7 +56,7 @@ public class RadioPlayer : FadePanel
     {
         if(audioSource.clip != null)
         {
-            current = songs.IndexOf(audioSource.clip);
+            current = Array.IndexOf(songIndexes, songs.IndexOf(audioSource.clip));
             songDuration = audioSource.clip.length;
         }
 

@@ -64,7 +64,7 @@ public class SelectLevelButtonNew : ColorLerbButton
 		{
 			// Turns the offset to the next node into a line length and rotation. For example, an
 			// offset of (30, 40) gives length 50 at about 53°.
-			Vector2 diff = (nextPosition - position) * CanvasScalerScript.scaleFactor;
+			Vector2 diff = nextPosition - position;
 			float angle = Mathf .Atan(diff.y / diff.x) * (360f/(Mathf.PI*2f));
 			// Atan only covers -90..90°, so leftward offsets are turned by 180°.
 			if (diff.x < 0) angle += 180;

@@ -109,7 +109,7 @@ public class SettingsScrollIndicator : MonoBehaviour
         {
             content.anchoredPosition = new Vector2(-((optionsList[0].rectTransform.sizeDelta.x + optionsList[1].rectTransform.sizeDelta.x + 2 * spacing) + (currentPos - 0.5f) / 0.25f * (optionsList[2].rectTransform.sizeDelta.x + spacing)), content.anchoredPosition.y);
         }
-        else if (currentPos > 0.75)
+        else if (currentPos >= 0.75f)
         {
             content.anchoredPosition = new Vector2(-((optionsList[0].rectTransform.sizeDelta.x + optionsList[1].rectTransform.sizeDelta.x + optionsList[2].rectTransform.sizeDelta.x + 3 * spacing) + (currentPos - 0.75f) / 0.25f * (optionsList[3].rectTransform.sizeDelta.x + spacing)), content.anchoredPosition.y);
         }

@@ -478,9 +478,9 @@ public abstract class SwipeScrollHorizontal : MonoBehaviour
             float translation = curCamVelocity * Time.deltaTime;
             content.anchoredPosition += translation * Vector2.right;
 
-            // This plain fling is allowed a full viewport of overshoot past either end;
-            // FixRegularOverscroll then snaps it back.
-            if (content.anchoredPosition.x > rectTransform.sizeDelta.x || content.anchoredPosition.x < -elements[elements.Count - 1].GetPosition().x + rectTransform.sizeDelta.x)
+            // This plain fling is allowed a full viewport of overshoot past either end, at the
+            // right end past the last element centred; FixRegularOverscroll then snaps it back.
+            if (content.anchoredPosition.x > rectTransform.sizeDelta.x || content.anchoredPosition.x < -elements[elements.Count - 1].GetPosition().x - rectTransform.sizeDelta.x / 2)
             {
                 break;
             }

@@ -211,8 +211,9 @@ public class VerticalScroll : MonoBehaviour
             StopCoroutine(snapCoroutine);
 
         // Offset puts the viewport's bottom edge on the content's bottom edge; element 0 sits at y
-        // 0, so the target is exactly that offset.
-        float offset = content.sizeDelta.y - rectTransform.sizeDelta.y;
+        // 0, so the target is exactly that offset. Content shorter than the viewport stays at the
+        // top.
+        float offset = Mathf.Max(0f, content.sizeDelta.y - rectTransform.sizeDelta.y);
 
         snapCoroutine = StartCoroutine(_snapToELement(0, 0.7f, null, offset));
     }

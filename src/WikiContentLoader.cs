@@ -125,14 +125,14 @@ public class WikiContentLoader : SwipeScrollHorizontal
             SceneEntry wikieEntry = json.wikiEntrys.Find(p => p.id == sceneItem.fileName);
 
             // A scene with no matching JSON id still gets a page added to the scroller, but it is
-            // not initialized and not put in entryes.
+            // not initialized. Every page is put in entryes, so entryes follows the scene list.
             if (sceneItem != null && wikieEntry != null)
             {
                 newEntry.Inicalize(a, sceneItem, SceneSwitcher.instance.getLevelScore(wikieEntry.id), wikieEntry.unlocks);
-                entryes.Add(newEntry);
                 newEntry.gameObject.SetActive(true);
                 i++;
             }
+            entryes.Add(newEntry);
 
             newEntry.SetSize(rectTransform.sizeDelta);
 
@@ -148,7 +148,8 @@ public class WikiContentLoader : SwipeScrollHorizontal
     public void RefreshContent()
     {
 
-        // Re-applies scores to entries already built, matched to scenes by position.
+        // Re-applies scores to entries already built, matched to scenes by position; a page without
+        // a JSON entry stays as it is.
         for (int a = 0; a < json.wikiEntrys.Count && a < entryes.Count; a++)
         {
 
@@ -158,7 +159,7 @@ public class WikiContentLoader : SwipeScrollHorizontal
 
             SceneEntry wikieEntry = json.wikiEntrys.Find(p => p.id == sceneItem.fileName);
 
-            if (sceneItem != null)
+            if (sceneItem != null && wikieEntry != null)
             {
                 entry.Inicalize(a, sceneItem, SceneSwitcher.instance.getLevelScore(wikieEntry.id), wikieEntry.unlocks);
             }

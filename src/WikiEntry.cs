@@ -74,11 +74,10 @@ public class WikiEntry : ScrollListElement
             }
         }
 
-        // For a combined entry the image depends on the last unlock value. This check does not
-        // require a positive score.
+        // For a combined entry the image shows with the last paragraph, on the same condition.
         if (entryType == EntryType.combined)
         {
-            if (unlock[unlock.Count - 1] >= levelScore)
+            if (unlock[unlock.Count - 1] >= levelScore && levelScore > 0)
             {
                 showImage = true;
             }

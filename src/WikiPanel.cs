@@ -65,6 +65,7 @@ public class WikiPanel : FadePanel
         if (gameObject.activeInHierarchy)
         {
             wikiContent.Inicalize();
+            wikiContent.RefreshContent();
         }
     }
 }

@@ -41,6 +41,14 @@ public class MenuTests
         Host.Run("tap 1280 540");
         Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == "Level02", 3));
         Assert.True(TestGame.Until(TestGame.InputFree, 30));
+
+        // A fast fling to the left carries the list to its last level.
+        OpenMenu();
+        Host.Run("touch 1800 540");
+        Host.Run("move 200 540 3");
+        Host.Run("release");
+        Host.Wait(3);
+        Assert.Equal(items.Length - 1, TestGame.Find<SelectLevelScroll>().CalculateNearestToMiddle());
     }
 
     [Fact]
@@ -59,6 +67,11 @@ public class MenuTests
         Host.Run("click LanguageGerman");
         Assert.Equal("Gesamtpunkte   +3", TextOf("HighScoreTotal"));
         Assert.StartsWith("Erster", TextOf("RowName"));
+
+        // The indicator centres the label of the page shown, the fourth one too.
+        Host.Run("click SettingsOption3");
+        Host.Wait(1);
+        Assert.Equal(1, Object.FindObjectsOfType<Text>().First(t => t.gameObject.name == "SettingsOption3").color.a, 3);
 
         // The language is kept after a restart.
         TestGame.Boot(PlayerPrefs.Folder);
@@ -102,6 +115,31 @@ public class MenuTests
         string better = TextOf("WikiText");
         Assert.True(better.Split('†').Length < first.Split('†').Length);
         Assert.Contains(LocalizationManager.instance.GetLocalizedValue("Level01_wiki_1"), better);
+    }
+
+    [Fact]
+    public void WikiWithoutAnEntryForALevelKeepsOnePageForEachLevel()
+    {
+        TestGame.PlayLevel("Level01", () =>
+        {
+            GamePrefManager.SetSceneScore("Level01", 5);
+            GamePrefManager.SetSceneScore("Level02", 4);
+            GamePrefManager.SetSceneScore("Level03", 3);
+        });
+        OpenMenu();
+        // The wiki data has no entry for the second level.
+        WikiContentLoader wiki = Kit.Get<WikiContentLoader>(Kit.Get<WikiPanel>(TestGame.Find<MainMenu>(), "wikiPanel"), "wikiContent");
+        string json = Resources.Load<TextAsset>("wiki").text.Replace("{\"id\":\"Level02\",\"unlocks\":[7,5,3]},", "");
+        Kit.Set(wiki, "wikiJson", new TextAsset(json));
+        Host.Run("click MenuWiki");
+        Host.Run("click WikiClose");
+        Host.Wait(0.5f);
+        Host.Run("click MenuWiki");
+
+        // Pages for Level01 to Level04, the first without a score; the third is Level03's.
+        Assert.Equal(4, Kit.Get<RectTransform>(wiki, "content").childCount);
+        WikiEntry third = Kit.Get<System.Collections.Generic.List<WikiEntry>>(wiki, "entryes")[2];
+        Assert.Equal(LocalizationManager.instance.GetLocalizedValue("Level03"), Kit.Get<Text>(third, "title").text);
     }
 
     [Fact]
