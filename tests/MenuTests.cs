@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -138,7 +139,7 @@ public class MenuTests
 
         // Pages for Level01 to Level04, the first without a score; the third is Level03's.
         Assert.Equal(4, Kit.Get<RectTransform>(wiki, "content").childCount);
-        WikiEntry third = Kit.Get<System.Collections.Generic.List<WikiEntry>>(wiki, "entryes")[2];
+        WikiEntry third = Kit.Get<List<WikiEntry>>(wiki, "entryes")[2];
         Assert.Equal(LocalizationManager.instance.GetLocalizedValue("Level03"), Kit.Get<Text>(third, "title").text);
     }
 
