@@ -38,7 +38,7 @@ public abstract class BaseSwitchController : ResetableGameObject
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.tag.Equals("Ball"))
+        if (other.tag.Equals(Tags.BALL))
         {
             Debug.Log("Velocity of the ball " + other.attachedRigidbody.velocity);
             // Direction depends on facing. A switch with positive x scale needs the ball moving

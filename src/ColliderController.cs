@@ -21,7 +21,7 @@ public class ColliderController : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.tag.Equals("Ball"))
+        if (other.tag.Equals(Tags.BALL))
         {
             myCollider2D.enabled = enableOrDisable;
         }
