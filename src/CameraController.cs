@@ -234,7 +234,7 @@ public class CameraController : MonoBehaviour
             case State.LOCKED:
                 // Following runs in FixedUpdate with the fixed step; no other state moves the
                 // camera here.
-                MoveCameraFollowXXX(Time.fixedDeltaTime);
+                MoveCameraFollow(Time.fixedDeltaTime);
                 break;
             default:
                 break;
@@ -251,11 +251,11 @@ public class CameraController : MonoBehaviour
     /// "first" ratio and the hard border the move grows with the square of the overshoot, which
     /// eases the camera in.
     /// </summary>
-    void MoveCameraFollowXXX(float dt)
+    void MoveCameraFollow(float dt)
     {
         Vector2 screenPosition = mainCamera.WorldToScreenPoint(ball.transform.position);
-        bool cameraFlagX = false;
-        bool cameraFlagY = false;
+        bool softPullX = false;
+        bool softPullY = false;
         float DifferenceX = 0;
         if (screenPosition.x > rightBorderRatio * Screen.width)
         {
@@ -271,12 +271,12 @@ public class CameraController : MonoBehaviour
             // Quadratic pull, negative because firstRightRatio < rightBorderRatio. Example: width
             // 1000, ball at x = 850: (0.85 - 0.8)² * 1000 / (0.8 - 0.95) ≈ -16.7 px.
             DifferenceX = Mathf.Pow(screenPosition.x / Screen.width - firstRightRatio,2) * Screen.width / (firstRightRatio - rightBorderRatio);
-            cameraFlagX = true;
+            softPullX = true;
         }
         else if (screenPosition.x < firstLeftRatio * Screen.width)
         {
             DifferenceX = Mathf.Pow(firstLeftRatio - screenPosition.x / Screen.width, 2) * Screen.width / (firstLeftRatio - leftBorderRatio);
-            cameraFlagX = true;
+            softPullX = true;
         }
 
         float DifferenceY = 0;
@@ -294,14 +294,14 @@ public class CameraController : MonoBehaviour
             // The denominator is negative here (0.8 - 0.9), so DifferenceY is negative and the
             // ball is pulled down on screen.
             DifferenceY = Mathf.Pow(firstTopRatio - screenPosition.y/Screen.height, 2) * Screen.height / (firstTopRatio - topBorderRatio);
-            cameraFlagY = true;
+            softPullY = true;
         }
         else if (screenPosition.y < firstBottomRatio * Screen.height)
         {
             // The denominator is positive as long as firstBottomRatio stays above
             // bottomBorderRatio (0.2); the shot handler keeps it at or above 0.25.
             DifferenceY = Mathf.Pow(firstBottomRatio - screenPosition.y / Screen.height, 2) * Screen.height / (firstBottomRatio - bottomBorderRatio);
-            cameraFlagY = true;
+            softPullY = true;
         }
 
         // Once the ball has been fully inside the soft zone, the soft-zone pulls are switched on.
@@ -313,11 +313,11 @@ public class CameraController : MonoBehaviour
         }
         if (!firstZoneActive)
         {
-            if (cameraFlagX)
+            if (softPullX)
             {
                 DifferenceX = 0;
             }
-            if (cameraFlagY)
+            if (softPullY)
             {
                 DifferenceY = 0;
             }
@@ -334,14 +334,14 @@ public class CameraController : MonoBehaviour
             shouldResetGoneUp = true;
         }
 
-        Vector2 differenceVector = screenPosition + new Vector2(DifferenceX, DifferenceY);
+        Vector2 targetScreenPosition = screenPosition + new Vector2(DifferenceX, DifferenceY);
 
         // Camera shift = world point under the ball minus world point under the target screen
         // position; adding it to the current position puts the ball at that target. The z passed
         // is the distance to the z = 0 plane.
-        Vector2 deltaPosition = ball.transform.position + base.transform.position - mainCamera.ScreenToWorldPoint(new Vector3(differenceVector.x, differenceVector.y, -mainCamera.transform.position.z));
+        Vector2 deltaPosition = ball.transform.position + transform.position - mainCamera.ScreenToWorldPoint(new Vector3(targetScreenPosition.x, targetScreenPosition.y, -mainCamera.transform.position.z));
 
-        Vector3 newPosition = new Vector3(deltaPosition.x, deltaPosition.y, base.transform.position.z);
+        Vector3 newPosition = new Vector3(deltaPosition.x, deltaPosition.y, transform.position.z);
         setCameraPosition(newPosition);
     }
 
@@ -419,26 +419,25 @@ public class CameraController : MonoBehaviour
     /// </summary>
     internal bool CancelAnyFreeMovement()
     {
-        bool toReturn = false;
+        bool glideStopped = false;
         if (currentState == State.CANCELABLE)
         {
             if (cancelableCoroutine != null)
             {
                 StopCoroutine(cancelableCoroutine);
-                toReturn = true;
+                glideStopped = true;
             }
             switchCurrentState(State.FREE);
         }
 
-        return toReturn;
+        return glideStopped;
     }
 
     Vector3 GetCameraPositionFromScreenDelta(Vector2 screenDelta)
     {
         Vector3 oldPos = mainCamera.ScreenToWorldPoint(new Vector3(0, 0, -mainCamera.transform.position.z));
-        Vector2 deltaPosition = oldPos + base.transform.position - mainCamera.ScreenToWorldPoint(new Vector3(screenDelta.x, screenDelta.y, -mainCamera.transform.position.z));
-        Vector3 newPosition = new Vector3(deltaPosition.x, deltaPosition.y, base.transform.position.z);
-        return newPosition;
+        Vector2 deltaPosition = oldPos + transform.position - mainCamera.ScreenToWorldPoint(new Vector3(screenDelta.x, screenDelta.y, -mainCamera.transform.position.z));
+        return new Vector3(deltaPosition.x, deltaPosition.y, transform.position.z);
     }
 
     public void HandleCameraInput(Vector2 deltaPosition, float deltaMagnitude)
@@ -464,17 +463,17 @@ public class CameraController : MonoBehaviour
         Debug.LogWarning("deltaMagnitude = " + deltaMagnitude + "; deltaTime = " + deltaTime);
         // Example: deltaMagnitude 30 over 0.2 s gives 30 / (50 * 0.2) = 3, above the threshold of
         // 2, so a zoom glide starts. Values between -2 and 2 start no glide.
-        float scrollSpeed = (deltaMagnitude / (50 * deltaTime));
+        float scrollSpeed = deltaMagnitude / (50 * deltaTime);
 
         if (scrollSpeed > 2)
         {
             switchCurrentState(State.CANCELABLE);
-            cancelableCoroutine = StartCoroutine(SwipeCameraWithSpeedZoom(Vector3.forward * (scrollSpeed), 1f));
+            cancelableCoroutine = StartCoroutine(SwipeCameraWithSpeedZoom(Vector3.forward * scrollSpeed, 1f));
         }
         else if (scrollSpeed < -2)
         {
             switchCurrentState(State.CANCELABLE);
-            cancelableCoroutine = StartCoroutine(SwipeCameraWithSpeedZoom(Vector3.forward * (scrollSpeed), 1f));
+            cancelableCoroutine = StartCoroutine(SwipeCameraWithSpeedZoom(Vector3.forward * scrollSpeed, 1f));
         }
     }
 
@@ -569,8 +568,8 @@ public class CameraController : MonoBehaviour
         // otherwise 0.33. The ball is placed at that fraction of the width.
         float sidePos = turnLeftCollider != null && turnLeftCollider.ShouldTurnLeft(ball.transform.position) ? 0.66f : 0.33f; //0.66f is towards right, and viceversa
 
-        Vector2 deltaPosition = ball.transform.position + base.transform.position - mainCamera.ScreenToWorldPoint(new Vector3(Screen.width * sidePos, Screen.height * ySplitRatio, -mainCamera.transform.position.z));
-        return new Vector3(deltaPosition.x, deltaPosition.y, base.transform.position.z);
+        Vector2 deltaPosition = ball.transform.position + transform.position - mainCamera.ScreenToWorldPoint(new Vector3(Screen.width * sidePos, Screen.height * ySplitRatio, -mainCamera.transform.position.z));
+        return new Vector3(deltaPosition.x, deltaPosition.y, transform.position.z);
     }
 
     Vector3 GetBestCameraPositionForPosition(Vector3 position, float cameraZ)
@@ -581,7 +580,7 @@ public class CameraController : MonoBehaviour
 
         // This uses cameraZ as the depth, not the current z, so the result is correct for the
         // distance the camera will end at.
-        Vector2 deltaPosition = position + base.transform.position - mainCamera.ScreenToWorldPoint(new Vector3(Screen.width * sidePos, Screen.height * ySplitRatio, -cameraZ));
+        Vector2 deltaPosition = position + transform.position - mainCamera.ScreenToWorldPoint(new Vector3(Screen.width * sidePos, Screen.height * ySplitRatio, -cameraZ));
         return new Vector3(deltaPosition.x, deltaPosition.y, cameraZ);
     }
 
@@ -591,8 +590,8 @@ public class CameraController : MonoBehaviour
 
         float sidePos = turnLeftCollider != null && turnLeftCollider.ShouldTurnLeft(ballPos) ? 0.66f : 0.33f; //0.66f is towards right, and viceversa
 
-        Vector2 deltaPosition = ballPos + base.transform.position - mainCamera.ScreenToWorldPoint(new Vector3(Screen.width * sidePos, Screen.height * ySplitRatio, -mainCamera.transform.position.z));
-        return new Vector3(deltaPosition.x, deltaPosition.y, base.transform.position.z);
+        Vector2 deltaPosition = ballPos + transform.position - mainCamera.ScreenToWorldPoint(new Vector3(Screen.width * sidePos, Screen.height * ySplitRatio, -mainCamera.transform.position.z));
+        return new Vector3(deltaPosition.x, deltaPosition.y, transform.position.z);
     }
 
     public IEnumerator moveCameraSmooth(Vector3 newPosition, float moveTime, Action finished = null, float delay = 0)
