@@ -39,14 +39,14 @@ public class AchievementsPanel : SettingsHorizontalScrollElement
         achievemtList = new List<AchievementTemplate>();
         prefab.gameObject.SetActive(false);
         // Always creates 14 entries, one for each enum value from 0 to 13.
-        for (int i = 0; i < 14; i++)
+        for (int i = 0; i < (int)AchievementManager.AchievementID.COUNT; i++)
         {
             AchievementManager.AchievementID achID = (AchievementManager.AchievementID)i;
-            var temp = Instantiate<AchievementTemplate>(prefab);
-            temp.SetUp(achID, AchievementManager.instance.IsTaskCompleted(achID));
-            temp.gameObject.SetActive(true);
-            verticalScroll.AddElements(temp);
-            achievemtList.Add(temp);
+            var entry = Instantiate<AchievementTemplate>(prefab);
+            entry.SetUp(achID, AchievementManager.instance.IsTaskCompleted(achID));
+            entry.gameObject.SetActive(true);
+            verticalScroll.AddElements(entry);
+            achievemtList.Add(entry);
         }
         LocalizationManager.instance.onLanguageChange += Refresh;
     }
