@@ -142,11 +142,11 @@ public class AchievementManager : MonoBehaviour {
             Debug.Log("Error: no achievements found");
         } else {
             Debug.Log("Got " + achievements.Length + " achievements");
-            for (int a = 0; a < achievements.Length; a++) {
-                Debug.Log("ACHIEVEMNT ID " + achievements[a].id);
+            for (int i = 0; i < achievements.Length; i++) {
+                Debug.Log("ACHIEVEMNT ID " + achievements[i].id);
                 // Enum.Parse throws if a returned ID does not match an AchievementID name, and
                 // that stops the loop partway through.
-                AchievementID enumval = (AchievementID)System.Enum.Parse(typeof(AchievementID), achievements[a].id);
+                AchievementID enumval = (AchievementID)System.Enum.Parse(typeof(AchievementID), achievements[i].id);
                 completedAchievements.Add(enumval);
             }
         }

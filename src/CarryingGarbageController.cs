@@ -37,9 +37,9 @@ public class CarryingGarbageController : MonoBehaviour
         bags.Add(garbageBag);
         garbageBag.transform.position = new Vector2(rightLimit.position.x, garbageBag.transform.position.y);
 
-        for (int a = 1; a < numberOfBags; a++)
+        for (int i = 1; i < numberOfBags; i++)
         {
-            bags.Add(Instantiate(garbageBag, new Vector2(rightLimit.position.x - increment * a, garbageBag.transform.position.y), Quaternion.identity));
+            bags.Add(Instantiate(garbageBag, new Vector2(rightLimit.position.x - increment * i, garbageBag.transform.position.y), Quaternion.identity));
         }
     }
 
@@ -52,15 +52,15 @@ public class CarryingGarbageController : MonoBehaviour
     {
         Vector3 moveOffset = new Vector3(deltaTime * speed, 0, 0);
 
-        foreach (GameObject hand in bags)
+        foreach (GameObject bag in bags)
         {
-            hand.transform.position -= moveOffset;
+            bag.transform.position -= moveOffset;
 
-            if (hand.transform.position.x < leftLimit.position.x)
+            if (bag.transform.position.x < leftLimit.position.x)
             {
                 // Carries the overshoot past the left edge to the right side so the spacing stays
                 // the same after wrapping.
-                hand.transform.position = new Vector3(rightLimit.position.x + (hand.transform.position.x - leftLimit.position.x), hand.transform.position.y, 0);
+                bag.transform.position = new Vector3(rightLimit.position.x + (bag.transform.position.x - leftLimit.position.x), bag.transform.position.y, 0);
             }
         }
     }

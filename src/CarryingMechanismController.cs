@@ -55,12 +55,12 @@ public class CarryingMechanismController : MonoBehaviour
 
         armEmpty.transform.position = new Vector2(rightLimit.position.x, armEmpty.transform.position.y);
 
-        for (int a = 1; a < numberOfHands; a++)
+        for (int i = 1; i < numberOfHands; i++)
         {
-            GameObject go = Instantiate(armWithBarrel, new Vector2(rightLimit.position.x - increment * a, rightLimit.position.y), Quaternion.identity);
+            GameObject go = Instantiate(armWithBarrel, new Vector2(rightLimit.position.x - increment * i, rightLimit.position.y), Quaternion.identity);
             carryingBarrelhands.Add(go.GetComponent<CarryingBarrelHand>());
 
-            emptyArms.Add(Instantiate(armEmpty, new Vector2(rightLimit.position.x - increment * a, armEmpty.transform.position.y), Quaternion.identity));
+            emptyArms.Add(Instantiate(armEmpty, new Vector2(rightLimit.position.x - increment * i, armEmpty.transform.position.y), Quaternion.identity));
         }
 
         platformKeppers = FindObjectsOfType<PlatformKepper>();
@@ -71,9 +71,9 @@ public class CarryingMechanismController : MonoBehaviour
         direction = -1;
         currentSpeed = direction * speed;
 
-        foreach(CarryingBarrelHand cbc in carryingBarrelhands)
+        foreach(CarryingBarrelHand barrelArm in carryingBarrelhands)
         {
-            cbc.Expand(0f);
+            barrelArm.Expand(0f);
         }
         foreach (PlatformKepper pk in platformKeppers)
         {
