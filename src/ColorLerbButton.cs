@@ -31,24 +31,23 @@ public class ColorLerbButton : MonoBehaviour
             if (colorCoroutine != null)
                 StopCoroutine(colorCoroutine);
 
-            Color c = (active ? ColorConsts.darkOrange : ColorConsts.lightBlue);
-            colorCoroutine = StartCoroutine(changeColor(c));
+            colorCoroutine = StartCoroutine(changeColor(active ? ColorConsts.darkOrange : ColorConsts.lightBlue));
         }
         
     }
 
-    private IEnumerator changeColor(Color c)
+    private IEnumerator changeColor(Color targetColor)
     {
         Color startColor = buttonImage.color;
         float startTime = Time.time;
         float t = (Time.time - startTime) / animationTime;
         while (t < 1)
         {
-            buttonImage.color = Color.Lerp(startColor, c,t);
+            buttonImage.color = Color.Lerp(startColor, targetColor,t);
             yield return null;
             t = (Time.time - startTime) / animationTime;
         }
         // Snaps to the exact target, since t usually overshoots 1 on the last frame.
-        buttonImage.color = c;
+        buttonImage.color = targetColor;
     }
 }
