@@ -79,6 +79,6 @@ public class CowTail : ControlObjectResume
 
     public override bool IsControlObjectTriggered(Collider2D col, Vector2 ballPosition)
     {
-        return this.tailHitArea.OverlapPoint(ballPosition);
+        return tailHitArea.OverlapPoint(ballPosition);
     }
 }
