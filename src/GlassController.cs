@@ -60,7 +60,7 @@ public class GlassController : ResetableGameObject {
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (broken || !other.tag.Equals("Ball"))
+        if (broken || !other.tag.Equals(Tags.BALL))
         {
             return;
         }
@@ -116,7 +116,7 @@ public class GlassController : ResetableGameObject {
 
     void OnTriggerExit2D(Collider2D other)
     {
-        if (other.tag.Equals("Ball"))
+        if (other.tag.Equals(Tags.BALL))
         {
             glassCollider.enabled = false;
         }

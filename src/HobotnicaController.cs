@@ -120,7 +120,7 @@ public class HobotnicaController : InstantHazard {
         // move.
         if (currentState == State.Hunting)
         {
-            if (col.tag == "Ball")
+            if (col.tag == Tags.BALL)
             {
                 if (triggerCallback != null)
                     triggerCallback(this);

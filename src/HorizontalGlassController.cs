@@ -81,7 +81,7 @@ public class HorizontalGlassController : ControlObjectResume
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (broken || !other.tag.Equals("Ball"))
+        if (broken || !other.tag.Equals(Tags.BALL))
         {
             return;
         }
@@ -136,7 +136,7 @@ public class HorizontalGlassController : ControlObjectResume
 
     void OnTriggerExit2D(Collider2D other)
     {
-        if (other.tag.Equals("Ball"))
+        if (other.tag.Equals(Tags.BALL))
         {
             glassCollider.enabled = false;
         }

@@ -21,7 +21,7 @@ public abstract class InstantHazard : MonoBehaviour
     public void OnTriggerEnter2D(Collider2D col)
     {
         // Only colliders tagged "Ball" count.
-        if (col.tag.Equals("Ball") && triggerCallback != null)
+        if (col.tag.Equals(Tags.BALL) && triggerCallback != null)
         {
             triggerCallback(this);
         }

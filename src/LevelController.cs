@@ -43,7 +43,7 @@ public class LevelController : MonoBehaviour
         // Kept from the start, so objects that switched themselves off (a seagull that flew away)
         // are reset too.
         resetables = FindObjectsOfType<ResetableGameObject>();
-        sandColliders = System.Array.FindAll(FindObjectsOfType<Collider2D>(), c => c.tag == "Sand");
+        sandColliders = System.Array.FindAll(FindObjectsOfType<Collider2D>(), c => c.tag == Tags.SAND);
 
         GuideController guide = FindObjectOfType<GuideController>();
         // The guide's extra step, shown after the first stop, goes with the next shot.
