@@ -50,11 +50,11 @@ public class KravaController : DelayedBallStopMovement
 
     void EatBall(System.Action hazardExecuted)
     {
-        TrackEntry jump_entry = spineAnimationState.SetAnimation(0, eatBallAnimationName, false);
+        TrackEntry eatEntry = spineAnimationState.SetAnimation(0, eatBallAnimationName, false);
         // The idle loop is queued after the one-shot animation so the cow returns to idle by
         // itself.
         spineAnimationState.AddAnimation(0, idleAnimationName, true, 0f);
-        jump_entry.Event += delegate (TrackEntry trackEntry, Spine.Event e)
+        eatEntry.Event += delegate (TrackEntry trackEntry, Spine.Event e)
         {
             // Eating acts on the "Njam" animation event, not at animation start, so the ball
             // vanishes in sync with the bite.
@@ -87,9 +87,9 @@ public class KravaController : DelayedBallStopMovement
 
     void HitBallWithTail()
     {
-        TrackEntry jump_entry = spineAnimationState.SetAnimation(0, tailHitAnimationName, false);
+        TrackEntry tailHitEntry = spineAnimationState.SetAnimation(0, tailHitAnimationName, false);
         spineAnimationState.AddAnimation(0, idleAnimationName, true, 0f);
-        jump_entry.Event += delegate (TrackEntry trackEntry, Spine.Event e)
+        tailHitEntry.Event += delegate (TrackEntry trackEntry, Spine.Event e)
         {
             Debug.Log(e.stringValue);
             // The ball is launched on the "Hit_Krava_Rep" event from startBallHitPosition, the
