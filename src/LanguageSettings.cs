@@ -13,37 +13,37 @@ public class LanguageSettings : SettingsHorizontalScrollElement
     [SerializeField]
     private GridLayoutGroup grid;
     private const string languageKey = "Language";
-    private List<Text> allLanguages;
+    private List<Text> languageButtons;
 
     private Color activeColor = new Color(1, 1, 1, 1.0f);
     private Color inActiveColor = new Color(1, 1, 1, 0.5f);
 
     void Start()
     {
-        allLanguages = new List<Text>();
+        languageButtons = new List<Text>();
 
         for (int i = 0; i < LocalizationManager.instance.languageList.Count; i++)
         {
-            Text tempButton = Instantiate(prefabButton);
+            Text languageButton = Instantiate(prefabButton);
 
             // A copy is made in each iteration so each listener keeps its own language.
-            SystemLanguage tempLanguage = LocalizationManager.instance.languageList[i].languageID;
+            SystemLanguage language = LocalizationManager.instance.languageList[i].languageID;
 
-            tempButton.text = LocalizationManager.instance.GetLocalizedValue(tempLanguage.ToString() + languageKey);
+            languageButton.text = LocalizationManager.instance.GetLocalizedValue(language.ToString() + languageKey);
 
-            if (tempLanguage == LocalizationManager.instance.currentLanguage)
+            if (language == LocalizationManager.instance.currentLanguage)
             {
-                tempButton.color = activeColor;
+                languageButton.color = activeColor;
             }
             else
             {
-                tempButton.color = inActiveColor;
+                languageButton.color = inActiveColor;
             }
 
-            tempButton.GetComponent<Button>().onClick.AddListener(() => { ChangeLanguage(tempLanguage); });
-            tempButton.transform.SetParent(grid.transform);
-            tempButton.gameObject.SetActive(true);
-            allLanguages.Add(tempButton);
+            languageButton.GetComponent<Button>().onClick.AddListener(() => { ChangeLanguage(language); });
+            languageButton.transform.SetParent(grid.transform);
+            languageButton.gameObject.SetActive(true);
+            languageButtons.Add(languageButton);
         }
     }
 
@@ -59,15 +59,15 @@ public class LanguageSettings : SettingsHorizontalScrollElement
 
         for (int i = 0; i < LocalizationManager.instance.languageList.Count; i++)
         {
-            SystemLanguage tempLanguage = LocalizationManager.instance.languageList[i].languageID;
+            SystemLanguage language = LocalizationManager.instance.languageList[i].languageID;
 
-            if (tempLanguage == LocalizationManager.instance.currentLanguage)
+            if (language == LocalizationManager.instance.currentLanguage)
             {
-                allLanguages[i].color = activeColor;
+                languageButtons[i].color = activeColor;
             }
             else
             {
-                allLanguages[i].color = inActiveColor;
+                languageButtons[i].color = inActiveColor;
             }
         }
     }
