@@ -555,18 +555,18 @@ public class InputManager : MonoBehaviour, InputInterface
                 if (Input.touchCount == 0 || (Input.GetTouch(0).phase == TouchPhase.Ended && (Input.touchCount == 1 || Input.GetTouch(1).phase == TouchPhase.Ended)))
                 {
                     // These are sums over the last ten frames, not means; unfilled slots add zero.
-                    float average = 0;
-                    foreach (var touch in deltaMagnitudes)
+                    float magnitudeSum = 0;
+                    foreach (var magnitude in deltaMagnitudes)
                     {
-                        average += touch;
+                        magnitudeSum += magnitude;
                     }
-                    float averageTime = 0;
+                    float timeSum = 0;
                     foreach (var deltaTime in deltaMagnitudeTimes)
                     {
-                        averageTime += deltaTime;
+                        timeSum += deltaTime;
                     }
                     switchInputStateTo(State.FREE);
-                    camController.CameraInputFinished(average, averageTime);
+                    camController.CameraInputFinished(magnitudeSum, timeSum);
                 }
                 else if (Input.touchCount == 2)
                 {
