@@ -108,8 +108,8 @@ public class GlassController : ResetableGameObject {
 
     void PlayWindowNoBreak()
     {
-        AudioClip randomWindowBreakClip = SoundManager.GetClip(SoundType.WindowHitBounce);
-        audioSource.clip = randomWindowBreakClip;
+        AudioClip windowBounceClip = SoundManager.GetClip(SoundType.WindowHitBounce);
+        audioSource.clip = windowBounceClip;
         audioSource.loop = false;
         audioSource.Play();
     }

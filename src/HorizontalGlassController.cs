@@ -128,8 +128,8 @@ public class HorizontalGlassController : ControlObjectResume
 
     void PlayWindowNoBreak()
     {
-        AudioClip randomWindowBreakClip = SoundManager.GetClip(SoundType.WindowHitBounce);
-        audioSource.clip = randomWindowBreakClip;
+        AudioClip windowBounceClip = SoundManager.GetClip(SoundType.WindowHitBounce);
+        audioSource.clip = windowBounceClip;
         audioSource.loop = false;
         audioSource.Play();
     }
