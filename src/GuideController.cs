@@ -106,6 +106,6 @@ public class GuideController : MonoBehaviour {
     public bool isCameraBlocked()
     {
         // Camera stays blocked while the current task is 0 or 1, the SHOTPRESS and SHOTDRAG steps.
-        return instructions != null && (instructions.GetCurrentTask() == 1 || instructions.GetCurrentTask() == 0);
+        return instructions != null && (instructions.GetCurrentTask() == (int) InstructionStep.SHOTDRAG || instructions.GetCurrentTask() == (int) InstructionStep.SHOTPRESS);
     }
 }
