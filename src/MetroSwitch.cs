@@ -57,9 +57,9 @@ public class MetroSwitch : ControlObjectFinished
     private Vector3 initialTopRightPosition;
     private Vector3 initialFlagPosition;
     /// <summary>
-    /// Holds bottomLeft's start position despite the name.
+    /// Holds bottomLeft's start position.
     /// </summary>
-    private Vector3 initialBottomRighPosition;
+    private Vector3 initialBottomLeftPosition;
 
     // Use this for initialization
     void Start()
@@ -71,7 +71,7 @@ public class MetroSwitch : ControlObjectFinished
         boy = FindObjectOfType<MetroBoy>();
         initialTopRightPosition = topRight.position;
         initialFlagPosition = flag.transform.position;
-        initialBottomRighPosition = bottomLeft.position;
+        initialBottomLeftPosition = bottomLeft.position;
         reverbZone.enabled = false;
     }
 
@@ -81,7 +81,7 @@ public class MetroSwitch : ControlObjectFinished
         safeCollider1.enabled = true;
         safeCollider2.enabled = true;
         topRight.position = initialTopRightPosition;
-        bottomLeft.position = initialBottomRighPosition;
+        bottomLeft.position = initialBottomLeftPosition;
         flag.transform.position = initialFlagPosition;
         // The radio is restarted only if the reverb was on, so it is not restarted twice.
         if (reverbZone.enabled)
@@ -95,7 +95,7 @@ public class MetroSwitch : ControlObjectFinished
     {
         // A ball entering before the switch moves bottomLeft and turns on the underground reverb,
         // muting the radio.
-        if (other.tag.Equals("Ball") && !switchOccured)
+        if (other.tag.Equals(Tags.BALL) && !switchOccured)
         {
             bottomLeft.position = secondBottomLeft.position;
             reverbZone.enabled = true;
