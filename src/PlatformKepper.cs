@@ -26,7 +26,7 @@ public class PlatformKepper : ControlObjectResume
 
     void OnTriggerExit2D(Collider2D other)
     {
-        if (other.tag.Equals("Ball") && controllTaken)
+        if (other.tag.Equals(Tags.BALL) && controllTaken)
         {
             // Resumes the ball and hands back control once, then clears the flag so a later exit
             // does nothing.

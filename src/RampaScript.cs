@@ -22,7 +22,7 @@ public class RampaScript : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (!other.tag.Equals("Ball"))
+        if (!other.tag.Equals(Tags.BALL))
         {
             return;
         }

@@ -52,7 +52,7 @@ public class SandAnimController : MonoBehaviour {
     {
         // The splash goes where the ball is and restarts, playing once on track 0 and replacing
         // any splash still running.
-        if (other.tag.Equals("Ball"))
+        if (other.tag.Equals(Tags.BALL))
         {
             animationOrigin.position = other.transform.position;
             spineAnimationState.SetAnimation(0, sandAnimationName, false);

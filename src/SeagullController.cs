@@ -114,7 +114,7 @@ public class SeagullController : SeagullAnimController
 
     public void OnTriggerEnter2D(Collider2D col) {
         // A bird that is already flying ignores further hits, so the take-off does not restart.
-        if(col.tag.Equals("Ball") && currentState != States.FLYING) {
+        if(col.tag.Equals(Tags.BALL) && currentState != States.FLYING) {
             flyOff();
         }
     }
