@@ -44,7 +44,7 @@ public class MoovingStepsController : ControlObjectResume
     void Start()
     {
         // Update stays off until all steps are built, so it never runs on a partly filled list.
-        this.enabled = false;
+        enabled = false;
 
         CalcualteLimits();
         steps = new List<SingleStepController>();
@@ -54,32 +54,32 @@ public class MoovingStepsController : ControlObjectResume
         Vector3 position = Vector3.zero;
         for (int i = 0; i < total; i++)
         {
-            SingleStepController go = Instantiate(stepPrefab) as SingleStepController;
-            go.gameObject.SetActive(true);
-            go.transform.SetParent(transform);
-            go.transform.localPosition = position;
+            SingleStepController step = Instantiate(stepPrefab);
+            step.gameObject.SetActive(true);
+            step.transform.SetParent(transform);
+            step.transform.localPosition = position;
             // Index ranges match the limits in CalcualteLimits: flat start run, rising middle,
             // flat end run.
             if (i < extraSteps + startCount - 1)
             {
-                go.SetStep(SingleStepController.Direction.RIGHT, speedFactor * stepOffset, limitBot);
+                step.SetStep(SingleStepController.Direction.RIGHT, speedFactor * stepOffset, limitBot);
                 position += new Vector3(stepOffset.x, 0);
             }
             else if (i < extraSteps + startCount + middleCount - 1)
             {
-                go.SetStep(SingleStepController.Direction.UP, speedFactor * stepOffset, limitTop);
+                step.SetStep(SingleStepController.Direction.UP, speedFactor * stepOffset, limitTop);
                 position += new Vector3(stepOffset.x, stepOffset.y);
             }
             else
             {
-                go.SetStep(SingleStepController.Direction.RIGHT, speedFactor * stepOffset, limitRight);
+                step.SetStep(SingleStepController.Direction.RIGHT, speedFactor * stepOffset, limitRight);
                 position += new Vector3(stepOffset.x, 0);
             }
 
-            steps.Add(go);
+            steps.Add(step);
             // Earlier steps are drawn in front, so each step hides the one behind it on the way
             // up.
-            go.SetOrderInlayer(total - i);
+            step.SetOrderInlayer(total - i);
         }
 
         maskStart.transform.localPosition = limitLeft;
@@ -91,7 +91,7 @@ public class MoovingStepsController : ControlObjectResume
         maskEnd.frontSortingOrder = total + 1;
         maskEnd.backSortingOrder = 0;
 
-        this.enabled = true;
+        enabled = true;
     }
 
     void Update()
