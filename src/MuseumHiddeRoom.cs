@@ -109,10 +109,10 @@ public class MuseumHiddeRoom : BaseSwitchController
             {
                 var movePerc = Commons.CommonConstants.SMOOTH_ANIMATION_CURVE.Evaluate(timePerc);
                 movingFloor.position = startPosition + deltaPosition * movePerc;
-                var tmp = cover.color;
-                tmp.a = (startAlpha + delatAlpha * movePerc);
-                cover.color = tmp;
-                cover2.color = tmp;
+                var coverColor = cover.color;
+                coverColor.a = startAlpha + delatAlpha * movePerc;
+                cover.color = coverColor;
+                cover2.color = coverColor;
                 yield return null;
             } else
             {
@@ -121,10 +121,10 @@ public class MuseumHiddeRoom : BaseSwitchController
         }
 
         movingFloor.position = newPosition;
-        var tmpX = cover.color;
-        tmpX.a = newAlpha;
-        cover.color = tmpX;
-        cover2.color = tmpX;
+        var finalColor = cover.color;
+        finalColor.a = newAlpha;
+        cover.color = finalColor;
+        cover2.color = finalColor;
         currentState = newState;
         endAction();
     }
