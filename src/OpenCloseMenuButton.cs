@@ -31,9 +31,9 @@ public class OpenCloseMenuButton : AnimatedButtons
         {
             if (animateCorutine != null)
             {
-                this.StopCoroutine(animateCorutine);
+                StopCoroutine(animateCorutine);
             }
-            animateCorutine = this.StartCoroutine(ScaleToActive(callback));
+            animateCorutine = StartCoroutine(ScaleToActive(callback));
             isActive = true;
             button.interactable = true;
         }
@@ -56,9 +56,9 @@ public class OpenCloseMenuButton : AnimatedButtons
         {
             if (animateCorutine != null)
             {
-                this.StopCoroutine(animateCorutine);
+                StopCoroutine(animateCorutine);
             }
-            animateCorutine = this.StartCoroutine(ScaleToShow(callback));
+            animateCorutine = StartCoroutine(ScaleToShow(callback));
         }
         else
         {
@@ -89,9 +89,9 @@ public class OpenCloseMenuButton : AnimatedButtons
         {
             if (animateCorutine != null)
             {
-                this.StopCoroutine(animateCorutine);
+                StopCoroutine(animateCorutine);
             }
-            animateCorutine = this.StartCoroutine(ScaleToHide(callback));
+            animateCorutine = StartCoroutine(ScaleToHide(callback));
         }
         isActive = false;
         isOpen = false;
@@ -108,9 +108,9 @@ public class OpenCloseMenuButton : AnimatedButtons
         {
             if (animateCorutine != null)
             {
-                this.StopCoroutine(animateCorutine);
+                StopCoroutine(animateCorutine);
             }
-            animateCorutine = this.StartCoroutine(ScaleToInactive(callback));
+            animateCorutine = StartCoroutine(ScaleToInactive(callback));
             isActive = false;
             button.interactable = false;
         }
@@ -250,7 +250,7 @@ public class OpenCloseMenuButton : AnimatedButtons
             t = (Time.time - startTime) / animTime;
         }
 
-        centerImage.transform.localScale = Vector3.one * 0;
+        centerImage.transform.localScale = Vector3.zero;
         if (callback != null)
         {
             callback.Invoke();
