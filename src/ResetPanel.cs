@@ -14,7 +14,7 @@ public class ResetPanel : FadePanel
     {
         AnayliticManager.ReportScreenVisit("reset_panel");
         syncTextWarning.SetActive(GamePrefManager.iCloudEnabled());
-        this.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         FadeInContent(null);
         settingsPanel.enabled = false;
     }
@@ -29,8 +29,8 @@ public class ResetPanel : FadePanel
         int levlesPlayed = 0;
         for (int i = 0; i < SceneSwitcher.instance.GetSceneListItems().Count; i++)
         {
-            var tempScore = (SceneSwitcher.instance.getLevelScore(SceneSwitcher.instance.GetSceneListItems()[i].fileName) - SceneSwitcher.instance.GetSceneListItems()[i].pair);
-            scorePoints += SceneSwitcher.instance.getLevelScore(SceneSwitcher.instance.GetSceneListItems()[i].fileName) == 0 ? 0 : tempScore;
+            var levelPoints = SceneSwitcher.instance.getLevelScore(SceneSwitcher.instance.GetSceneListItems()[i].fileName) - SceneSwitcher.instance.GetSceneListItems()[i].pair;
+            scorePoints += SceneSwitcher.instance.getLevelScore(SceneSwitcher.instance.GetSceneListItems()[i].fileName) == 0 ? 0 : levelPoints;
             if (SceneSwitcher.instance.getLevelScore(SceneSwitcher.instance.GetSceneListItems()[i].fileName) != 0)
             {
                 levlesPlayed++;
@@ -52,6 +52,6 @@ public class ResetPanel : FadePanel
     public void Close()
     {
         settingsPanel.enabled = true;
-        this.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }
