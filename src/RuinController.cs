@@ -39,12 +39,12 @@ public class RuinController : ControlObjectFinished
         {
             cameraController.CinematicShowAt(zucko.transform.position, CAMERA_Z);
             // Each branch changes reverb and radio state only on a crossing, not every frame.
-            if (zucko.transform.position.y > reverbZoneDividerLine.position.y && reverbZone.enabled == true)
+            if (zucko.transform.position.y > reverbZoneDividerLine.position.y && reverbZone.enabled)
             {
                 reverbZone.enabled = false;
                 Radio.instance.StartWithInterfirence();
             }
-            else if (zucko.transform.position.y < reverbZoneDividerLine.position.y && reverbZone.enabled == false)
+            else if (zucko.transform.position.y < reverbZoneDividerLine.position.y && !reverbZone.enabled)
             {
                 reverbZone.enabled = true;
                 Radio.instance.StopWithInterfirence();
