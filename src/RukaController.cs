@@ -27,12 +27,12 @@ public class RukaController : ControlObjectFinished
     {
         StartCoroutine(cameraController.moveCameraSmooth(cameraController.GetBestCameraPositionNextBallPos(ball.transform.position), 3));
         zucko.MoveToBall(ballTransform.position, null, ()=> {
-            StartCoroutine(RotateHand2());
+            StartCoroutine(SwingHand());
         });
     }
 
 
-    IEnumerator RotateHand2()
+    IEnumerator SwingHand()
     {
         rotateAngle = 1.3f;
         originalParentBall = ballTransform.parent;
@@ -84,9 +84,9 @@ public class RukaController : ControlObjectFinished
         // last collider tested.
         ballTransform = col.transform;
         bool ballInPosition = floorCollider.OverlapPoint(col.transform.position);
-        bool zuckoNotInPos = floorCollider.OverlapPoint(zucko.transform.position);
+        bool zuckoInPosition = floorCollider.OverlapPoint(zucko.transform.position);
         // The hand is triggered only when the ball is on the floor and the player is not.
-        return ballInPosition && !zuckoNotInPos;
+        return ballInPosition && !zuckoInPosition;
     }
 
     void Start()
