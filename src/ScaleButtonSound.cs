@@ -24,23 +24,23 @@ public class ScaleButtonSound : MonoBehaviour
     {
         // The height is divided by the rect height, so the rect must have a nonzero height.
         // Out-of-range values are clamped.
-        float tempPos = Mathf.Clamp(CalcualteRectPos(data.currentInputModule.input.mousePosition).y / rectTransform.sizeDelta.y, 0, 1);
+        float touchPos = Mathf.Clamp(CalcualteRectPos(data.currentInputModule.input.mousePosition).y / rectTransform.sizeDelta.y, 0, 1);
 
         if (posChange != null)
         {
-            posChange(tempPos);
+            posChange(touchPos);
         }
 
-        SetPos(tempPos);
+        SetPos(touchPos);
     }
 
     private Vector2 CalcualteRectPos(Vector2 screenPos)
     {
-        Vector2 delta = Vector2.zero;
+        Vector2 localPos = Vector2.zero;
 
         // The camera is null, which fits an overlay canvas.
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, screenPos, null, out delta);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, screenPos, null, out localPos);
 
-        return delta;
+        return localPos;
     }
 }
