@@ -45,7 +45,7 @@ public class SeagullController : SeagullAnimController
     private void InitStartState() {
         // The first idle clip starts after a random delay of 0 to 2 seconds, so that seagulls in
         // the same scene do not move in step.
-        var trackEntry = spineAnimationState.AddAnimation(0, idle3AnimationName, false, UnityEngine.Random.Range(0f, 2f)) as Spine.TrackEntry;
+        var trackEntry = spineAnimationState.AddAnimation(0, idle3AnimationName, false, UnityEngine.Random.Range(0f, 2f));
         trackEntry.Complete += delegate (Spine.TrackEntry entry) {
             DecideNextLoop();
         };
