@@ -78,18 +78,18 @@ public class SelectLevelScroll : SwipeScrollHorizontal
             bool shouldDrawLine = i < SceneSwitcher.instance.GetSceneListItems().Count - 1;
             bool isCurrentLevel = i == SceneSwitcher.instance.GetCurrentLevel();
             // When the cap is the last level, everything counts as unlocked.
-            bool isUnlocked = i <= (currentMaxLevel) || currentMaxLevel == buttonList.Count - 1;
+            bool isUnlocked = i <= currentMaxLevel || currentMaxLevel == buttonList.Count - 1;
             // True for levels before the highest one, meaning the line to the next level is drawn
             // unlocked.
-            bool isLastLevel = i <= (currentMaxLevel - 1) || currentMaxLevel == buttonList.Count - 1;
+            bool isFinished = i <= currentMaxLevel - 1 || currentMaxLevel == buttonList.Count - 1;
 
             if (isCurrentLevel)
             {
-                myButton.SetAsCurrent(isLastLevel);
+                myButton.SetAsCurrent(isFinished);
             }
             else if (isUnlocked)
             {
-                myButton.SetAsActive(i == (currentMaxLevel));
+                myButton.SetAsActive(i == currentMaxLevel);
             }
             else
             {
