@@ -40,7 +40,7 @@ public class SelectMode : FadePanel {
             // This fade is not awaited, so the background fade runs alongside the hold.
             StartCoroutine(FadeInElement(disclamerBckg, 1f, 0f, fadeTime));
             // The realtime wait keeps the hold independent of Time.timeScale.
-            yield return new WaitForSecondsRealtime(3f);
+            yield return new WaitForSecondsRealtime(disclamerDelay);
             yield return StartCoroutine(FadeInElement(disclamer, 1f, 0f, disclamersfadeTime));
             disclamer.gameObject.SetActive(false);
             isVisible = true;
