@@ -19,10 +19,10 @@ public class SettingsCreditsMenu : SettingsHorizontalScrollElement
         LocalizationManager.instance.onLanguageChange += ReloadText;
         ReloadText();
 
-        List<ScrollListElement> tempList = new List<ScrollListElement>();
-        tempList.Add(scrollText.GetComponent<ScrollListElement>());
-        bufferElementList.ForEach((b) => { tempList.Add(b); });
-        verticalScroll.SetElements(tempList);
+        List<ScrollListElement> scrollElements = new List<ScrollListElement>();
+        scrollElements.Add(scrollText.GetComponent<ScrollListElement>());
+        bufferElementList.ForEach((b) => { scrollElements.Add(b); });
+        verticalScroll.SetElements(scrollElements);
     }
 
     void OnDestroy()
