@@ -99,7 +99,7 @@ public class SettingsScrollIndicator : MonoBehaviour
     {
         if (currentPos < 0.25f)
         {
-            content.anchoredPosition = new Vector2(-((currentPos) / 0.25f) * (optionsList[0].rectTransform.sizeDelta.x + spacing), content.anchoredPosition.y);
+            content.anchoredPosition = new Vector2(-(currentPos / 0.25f) * (optionsList[0].rectTransform.sizeDelta.x + spacing), content.anchoredPosition.y);
         }
         else if (currentPos >= 0.25f && currentPos < 0.5f)
         {
