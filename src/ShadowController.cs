@@ -32,18 +32,18 @@ public class ShadowController : MonoBehaviour {
     /// calls are not stopped, so they compete.
     /// </summary>
     IEnumerator AnimateAlphaToCourutine( float alpha) {
-        float StartTime = Time.time;
+        float startTime = Time.time;
         float startAlpha = spriteRenderer.color.a;
         float moveTime = 0.3f;
-        while (Time.time - StartTime < moveTime) {
-            float currentAlpha = Mathf.Lerp(startAlpha,alpha, (Time.time - StartTime) / moveTime);
+        while (Time.time - startTime < moveTime) {
+            float currentAlpha = Mathf.Lerp(startAlpha,alpha, (Time.time - startTime) / moveTime);
             Color color = spriteRenderer.color;
             color.a = currentAlpha;
             spriteRenderer.color = color;
             yield return new WaitForEndOfFrame();
         }
-        Color colorX = spriteRenderer.color;
-        colorX.a = alpha;
-        spriteRenderer.color = colorX;
+        Color endColor = spriteRenderer.color;
+        endColor.a = alpha;
+        spriteRenderer.color = endColor;
     }
 }
