@@ -14,7 +14,7 @@ public class ShootIndicator : MonoBehaviour
 	void Start()
     {
 		// The indicator starts hidden.
-		this.gameObject.SetActive( false);
+		gameObject.SetActive( false);
 		zucko = FindObjectOfType<ZuckoController>();
     }
 
