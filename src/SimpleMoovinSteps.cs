@@ -44,7 +44,7 @@ public class SimpleMoovinSteps : ControlObjectResume
         // Includes minOrderInLayer, so the first step's sorting order is minOrderInLayer plus the
         // total count and the last step's is minOrderInLayer plus one. Earlier steps draw in
         // front.
-        int numSteps = (minOrderInLayer + startCount + middleCount + endCount);
+        int topSortingOrder = (minOrderInLayer + startCount + middleCount + endCount);
         steps = new GameObject("Generated steps").transform;
         steps.SetParent(transform);
         steps.localPosition = Vector3.zero;
@@ -54,7 +54,7 @@ public class SimpleMoovinSteps : ControlObjectResume
             step.gameObject.SetActive(true);
             step.transform.SetParent(steps);
             step.transform.localPosition = stepPos;
-            step.sortingOrder = numSteps - i;
+            step.sortingOrder = topSortingOrder - i;
             stepPos += Vector3.right * stepWidth;
             // The steps from the last start step through the middle steps each raise the next one.
             // Start and end sections stay flat.
@@ -63,7 +63,7 @@ public class SimpleMoovinSteps : ControlObjectResume
                 stepPos += Vector3.up * stepVerticalMove;
             }
         }
-        maskStart.frontSortingOrder = numSteps + 5;
+        maskStart.frontSortingOrder = topSortingOrder + 5;
         maskStart.backSortingOrder = minOrderInLayer;
         maskEnd.transform.localPosition = stepPos;
         maskEnd.frontSortingOrder = minOrderInLayer + 5;
@@ -153,20 +153,20 @@ public class SimpleMoovinSteps : ControlObjectResume
     {
         float speedTime = speed * deltaTime;
         float subtract = 0;
-        Transform step = steps.GetChild(0);
+        Transform firstStep = steps.GetChild(0);
 
-        if (step.localPosition.x + speedTime > stepWidth)
+        if (firstStep.localPosition.x + speedTime > stepWidth)
         {
             subtract = stepWidth;
         }
         for (int i = 0; i < startCount + middleCount + endCount; i++)
         {
-            Transform s = steps.GetChild(i);
-            s.transform.position += Vector3.right * (speedTime - subtract);
+            Transform step = steps.GetChild(i);
+            step.transform.position += Vector3.right * (speedTime - subtract);
 
             if (i >= startCount - 1 && i < startCount + middleCount)
             {
-                s.transform.position += Vector3.up * ((speedTime - subtract) * stepRatio);
+                step.transform.position += Vector3.up * ((speedTime - subtract) * stepRatio);
             }
 
 
@@ -228,7 +228,7 @@ public class SimpleMoovinSteps : ControlObjectResume
     {
         if (!carryingBall
             && !zuckoTravel
-            && other.tag.Equals("Ball")
+            && other.tag.Equals(Tags.BALL)
             && ball.isMoving)
         {
             timeInCollider += Time.deltaTime;
@@ -245,7 +245,7 @@ public class SimpleMoovinSteps : ControlObjectResume
     }
     void OnTriggerExit2D(Collider2D other)
     {
-        if (other.tag.Equals("Ball"))
+        if (other.tag.Equals(Tags.BALL))
         {
             timeInCollider = 0f;
             // The random 0.3 to 0.5 s threshold is reset on each entry and exit, so a brief touch
@@ -257,7 +257,7 @@ public class SimpleMoovinSteps : ControlObjectResume
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.tag.Equals("Ball"))
+        if (other.tag.Equals(Tags.BALL))
         {
             timeInCollider = 0f;
             minTimeInCollider = 0.2f + Random.Range(0.1f, 0.3f);
