@@ -53,10 +53,10 @@ public class SinglePlatform : ControlObjectFinished
         originalParentZucko = zucko.transform.parent;
         // The ball and zucko become children of the platform so they move with it, keeping their
         // world positions.
-        ball.transform.SetParent(this.gameObject.transform, true);
-        zucko.transform.SetParent(this.gameObject.transform, true);
+        ball.transform.SetParent(gameObject.transform, true);
+        zucko.transform.SetParent(gameObject.transform, true);
         
-        yield return StartCoroutine(movePlatform(this.gameObject, secondPlatformPos.position, movePlatformTime));
+        yield return StartCoroutine(movePlatform(gameObject, secondPlatformPos.position, movePlatformTime));
 
         // The old parents are restored only after the move ends, so the riders stay attached for
         // the whole trip.
