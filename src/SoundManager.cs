@@ -91,11 +91,11 @@ public class SoundManager : MonoBehaviour
         if (instance != null)
         {
             // The first clip in the list with a matching type wins.
-            foreach (SoundClip anim in instance.clips)
+            foreach (SoundClip soundClip in instance.clips)
             {
-                if (anim.soundType == soundType)
+                if (soundClip.soundType == soundType)
                 {
-                    return anim.clip;
+                    return soundClip.clip;
                 }
             }
             Debug.LogError("CLIP NOT FOUND " + soundType);
@@ -119,8 +119,7 @@ public class SoundManager : MonoBehaviour
     {
         // The saved volume goes to the listener, but the static soundVol stays at its default
         // until SetVolume is called.
-        float soundVol = GamePrefManager.GetSoundVol();
-        AudioListener.volume = soundVol;
+        AudioListener.volume = GamePrefManager.GetSoundVol();
     }
 
 
