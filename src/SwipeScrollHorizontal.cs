@@ -263,7 +263,7 @@ public abstract class SwipeScrollHorizontal : MonoBehaviour
 
                 if (scrolled)
                 {
-                    content.anchoredPosition = (dragStartPos + ((touch.position - initialPosition) / (CanvasScalerScript.scaleFactor))).x * Vector2.right;
+                    content.anchoredPosition = (dragStartPos + ((touch.position - initialPosition) / CanvasScalerScript.scaleFactor)).x * Vector2.right;
                 }
 
                 RecordTouch(touch);
@@ -372,12 +372,12 @@ public abstract class SwipeScrollHorizontal : MonoBehaviour
         // offset.
         if (velocity.x > 0f)
         {
-            destinationOffset = (currentOffset) - (currentElementIndex * rectTransform.sizeDelta.x);
+            destinationOffset = currentOffset - (currentElementIndex * rectTransform.sizeDelta.x);
 
         }
         else
         {
-            destinationOffset = (currentOffset) - ((currentElementIndex + 1) * rectTransform.sizeDelta.x);
+            destinationOffset = currentOffset - ((currentElementIndex + 1) * rectTransform.sizeDelta.x);
         }
 
         float vel = velocity.x;
@@ -423,7 +423,7 @@ public abstract class SwipeScrollHorizontal : MonoBehaviour
 #pragma warning disable 0618
             float movePerc = AnimationCurve.Linear(0, 0, 1, 1).Evaluate(tripPercentage);
 #pragma warning restore 0618
-            curCamVelocity = cameraVelocity * Mathf.Min((1 - (movePerc)) + 0.1f, 1f);
+            curCamVelocity = cameraVelocity * Mathf.Min((1 - movePerc) + 0.1f, 1f);
             float translation = curCamVelocity * Time.deltaTime;
             traveledS += Mathf.Abs(translation);
             content.anchoredPosition += translation * Vector2.right;
@@ -452,7 +452,7 @@ public abstract class SwipeScrollHorizontal : MonoBehaviour
         if (snapCoroutine != null)
             StopCoroutine(snapCoroutine);
 
-        snapCoroutine = StartCoroutine(_scrollWithVelocity(velocity.x, 1f, this.FixRegularOverscroll));
+        snapCoroutine = StartCoroutine(_scrollWithVelocity(velocity.x, 1f, FixRegularOverscroll));
     }
 
     private void FixRegularOverscroll()
@@ -474,7 +474,7 @@ public abstract class SwipeScrollHorizontal : MonoBehaviour
 #pragma warning disable 0618
             float movePerc = AnimationCurve.Linear(0, 0, 1, 1).Evaluate(timePerc);
 #pragma warning restore 0618
-            curCamVelocity = cameraVelocity * (1 - (movePerc));
+            curCamVelocity = cameraVelocity * (1 - movePerc);
             float translation = curCamVelocity * Time.deltaTime;
             content.anchoredPosition += translation * Vector2.right;
 
