@@ -105,7 +105,7 @@ public class TheBall : MonoBehaviour {
     }
 
     internal void setSurface(SurfaceType surfaceType) {
-        this.currentSurface = surfaceType;
+        currentSurface = surfaceType;
     }
 
     internal SurfaceType GetSurface() {
@@ -114,7 +114,7 @@ public class TheBall : MonoBehaviour {
 
     internal void setPosition(Vector3 position) {
         transform.position = position;
-        rb2d.velocity = new Vector2(0, 0);
+        rb2d.velocity = Vector2.zero;
         rb2d.angularVelocity = 0;
         currentState = State.STATIONARY;
         soundController.SetEnableCollisionSound(false);
@@ -142,7 +142,7 @@ public class TheBall : MonoBehaviour {
         // restored spot.
         rb2d.isKinematic = true;
         transform.position = initialPosition;
-        rb2d.velocity = new Vector2(0, 0);
+        rb2d.velocity = Vector2.zero;
         rb2d.angularVelocity = 0;
         currentState = State.STATIONARY;
         soundController.SetEnableCollisionSound(false);
@@ -152,14 +152,14 @@ public class TheBall : MonoBehaviour {
          trailRenderer.enabled = false;
         rb2d.isKinematic = true;
         transform.position = lastPosition;
-        rb2d.velocity = new Vector2(0, 0);
+        rb2d.velocity = Vector2.zero;
         rb2d.angularVelocity = 0;
         currentState = State.STATIONARY;
         soundController.SetEnableCollisionSound(false);
     }
 
     internal void StopMoving() {
-        rb2d.velocity = new Vector2(0, 0);
+        rb2d.velocity = Vector2.zero;
         rb2d.angularVelocity = 0;
         currentState = State.STATIONARY;
         soundController.SetEnableCollisionSound(false);
@@ -214,12 +214,12 @@ public class TheBall : MonoBehaviour {
     }
 
     public void HideBall() {
-        this.enabled = false;
+        enabled = false;
         glow.gameObject.SetActive(false);
         image.enabled = false;
     }
     public void ShowBall() {
-        this.enabled = true;
+        enabled = true;
         glow.gameObject.SetActive(true);
         image.enabled = true;
     }
