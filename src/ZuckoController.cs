@@ -20,7 +20,7 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
     private const float ANGLE_SHAKE = 5f;
     private const float FLYING_SPEED = 3f;
 
-    private const float RANDOM_LIMIT = 0.25f;
+    private const float JET_PACK_DROP_TIME = 0.25f;
     private static readonly float RANDOM_LIMIT_RATIO = 1f;
     private static readonly float MAX_RANDOM_ANGLE = 1f;
     protected const float START_WALK_DELAY = 0.263f;
@@ -143,7 +143,6 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
     public void OnTouchDown()
     {
         changeZuckoState(ZuckoStates.SHOT_WAITING_CAMERA);
-        return;
     }
 
     /// <summary>
@@ -173,7 +172,7 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
 
             // A zero drag leaves the indicator as it was rather than showing a zero-power arrow.
             if (inGameGui != null && deltaTouch != Vector2.zero)
-                inGameGui.SetShootIndicator(Camera.main.WorldToScreenPoint(ball.transform.position), magnitudeRatio, Vector2.Angle(shotVector, new Vector2(1,0)));
+                inGameGui.SetShootIndicator(Camera.main.WorldToScreenPoint(ball.transform.position), magnitudeRatio, Vector2.Angle(shotVector, Vector2.right));
 
             soundController.PlayGeiger(magnitudeRatio);
             animationController.SetLastShotPower(magnitudeRatio);
@@ -298,7 +297,7 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
         if (ballDebugText != null)
         {
             ballDebugText.text = shootVector.magnitude.ToString("F2") + "\n"
-                                + Vector2.Angle(shootVector, new Vector2(1f, 0)).ToString("F2");
+                                + Vector2.Angle(shootVector, Vector2.right).ToString("F2");
         }
     }
 
@@ -422,7 +421,7 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
     }
 
     /// <summary>
-    /// Sets the state directly, drops slightly for RANDOM_LIMIT seconds, then rises into a hover
+    /// Sets the state directly, drops slightly for JET_PACK_DROP_TIME seconds, then rises into a hover
     /// only if nothing changed the state during the drop.
     /// </summary>
     public void StartJetPackWithDrop()
@@ -430,12 +429,12 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
         zuckoState = ZuckoStates.IDLE_IN_FLIGTH;
         shadowController.fadeOut();
         animationController.StopInFlight();
-        StartCoroutine(FlyToPos(transform.position - new Vector3(0, 0.5f, 0), RANDOM_LIMIT, (() => {
+        StartCoroutine(FlyToPos(transform.position - new Vector3(0, 0.5f, 0), JET_PACK_DROP_TIME, () => {
             if (zuckoState == ZuckoStates.IDLE_IN_FLIGTH) {
                 animationController.StartFlight();
                 soundController.PlayInFlight();
                 StartCoroutine(FlyToPos(transform.position + new Vector3(0, 0.7f, 0), moveTime: 0.5f));
-            } })));
+            } }));
     }
 
     public void StopInFlihgt()
@@ -495,10 +494,10 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
                 },
                 () =>
                 {
-                    animationController.StopFlight(new System.Action(ZuckoFinishedMoving), touchDown);
+                    animationController.StopFlight(ZuckoFinishedMoving, touchDown);
                     SetZuckosOrientation();
                     soundController.PlayFlightLanding();
-                    shadowController.fadeIn(this.transform.position);
+                    shadowController.fadeIn(transform.position);
                 });
         }
         else
@@ -536,11 +535,11 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
             transform.position = Vector3.Lerp(startPos, position, (Time.time - StartTime) / moveTime);
             yield return new WaitForEndOfFrame();
         }
-        animationController.StopFlight(new System.Action(ZuckoFinishedMoving), touchDown);
+        animationController.StopFlight(ZuckoFinishedMoving, touchDown);
         	
         SetZuckosOrientation();
         soundController.PlayFlightLanding();
-        shadowController.fadeIn(this.transform.position);
+        shadowController.fadeIn(transform.position);
     }
 
     IEnumerator CompleteWalkToPos(Vector3 position, float moveTime)
@@ -559,7 +558,7 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
             yield return new WaitForEndOfFrame();
         }
 
-        animationController.StopWalking(new System.Action(ZuckoFinishedMoving));
+        animationController.StopWalking(ZuckoFinishedMoving);
 
         SetZuckosOrientation();
         soundController.PlayStopWalking();
@@ -648,7 +647,7 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
 
     public Vector3 getPosition()
     {
-        return this.transform.position;
+        return transform.position;
     }
     public Vector3 getHeadPosition()
     {

@@ -82,7 +82,7 @@ public class ZuckoEndGameController : ZuckoController
     {
         if (targetEndSet)
         {
-            animationController.StopWalking(new System.Action(ZuckoFinishedMoving));
+            animationController.StopWalking(ZuckoFinishedMoving);
             SetZuckosOrientation();
             soundController.PlayStopWalking();
             targetEndSet = false;
