@@ -61,32 +61,32 @@ public class ConveyerBelt : MonoBehaviour {
 
     private void OnCollisionEnter2D(Collision2D col)
     {
-       if(col.collider.tag.Equals("Ball"))
+       if(col.collider.tag.Equals(Tags.BALL))
         {
-            var ball = col.collider.GetComponent<TrailRenderer>();
+            var trail = col.collider.GetComponent<TrailRenderer>();
             // Disables the ball's trail while it rides the belt; it is turned back on when contact
             // ends.
-            ball.enabled = false;
+            trail.enabled = false;
         }
     }
 
     private void OnCollisionExit2D(Collision2D col)
     {
-        if (col.collider.tag.Equals("Ball"))
+        if (col.collider.tag.Equals(Tags.BALL))
         {
-            var ball = col.collider.GetComponent<TrailRenderer>();
-            ball.enabled = true;
+            var trail = col.collider.GetComponent<TrailRenderer>();
+            trail.enabled = true;
         }
     }
 
     private void OnCollisionStay2D(Collision2D col)
     {
-        if (col.collider.tag.Equals("Ball"))
+        if (col.collider.tag.Equals(Tags.BALL))
         {
-            var ball = col.collider.GetComponent<Rigidbody2D>();
+            var ballBody = col.collider.GetComponent<Rigidbody2D>();
             // Overwrites the velocity every contact frame, so a ball on the belt moves exactly at
             // speed regardless of gravity or bounce.
-            ball.velocity = speed;
+            ballBody.velocity = speed;
         }
     }
 
