@@ -12,12 +12,12 @@ public class WindDirectional : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{		
-		// 0.017453292 converts degrees to radians; at a rotation of 90 degrees and force 5 the
+		// Mathf.Deg2Rad converts degrees to radians; at a rotation of 90 degrees and force 5 the
 		// vector is about (0, 5).
-		float f1 = Mathf.Cos(0.017453292f * transform.eulerAngles.z) * windForce;
-		float f2 = Mathf.Sin(0.017453292f * transform.eulerAngles.z) * windForce;
-		Debug.Log("ANGLES " + transform.eulerAngles + " x " + f1 + " y " + f2);
-		windVector = new Vector2(f1, f2);
+		float x = Mathf.Cos(Mathf.Deg2Rad * transform.eulerAngles.z) * windForce;
+		float y = Mathf.Sin(Mathf.Deg2Rad * transform.eulerAngles.z) * windForce;
+		Debug.Log("ANGLES " + transform.eulerAngles + " x " + x + " y " + y);
+		windVector = new Vector2(x, y);
 		collider = GetComponent<Collider2D>();
 		particles = GetComponentInChildren<ParticleSystem>();
 	}
@@ -27,12 +27,12 @@ public class WindDirectional : MonoBehaviour
 		if (col.tag.Equals(Tags.BALL))
 		{
 			Debug.Log("col Enter2d" + col.tag);
-			ConstantForce2D ball = col.GetComponent<ConstantForce2D>();
-			ball.enabled = true;
+			ConstantForce2D ballForce = col.GetComponent<ConstantForce2D>();
+			ballForce.enabled = true;
 			// The wind is added to the ball's existing constant force, so overlapping zones add
 			// together. The vector added is kept for the exit.
 			appliedVector = windVector;
-			ball.force += appliedVector;
+			ballForce.force += appliedVector;
 		}
 
 		Debug.Log("On TRIGGER ENTER " + col.tag);
@@ -43,11 +43,11 @@ public class WindDirectional : MonoBehaviour
 		if (col.tag.Equals(Tags.BALL))
 		{
 			Debug.Log("col Exit2d " + col.tag);
-			ConstantForce2D ball = col.GetComponent<ConstantForce2D>();
+			ConstantForce2D ballForce = col.GetComponent<ConstantForce2D>();
 			// Exit subtracts the vector that enter added, even if SetForce ran in between.
-			ball.force -= appliedVector;
+			ballForce.force -= appliedVector;
 			// The force component stays on while another wind zone still pushes the ball.
-			ball.enabled = ball.force != Vector2.zero;
+			ballForce.enabled = ballForce.force != Vector2.zero;
 		}
 
 		Debug.Log("ON TRIGGER EXIT " + col.tag);
@@ -55,11 +55,11 @@ public class WindDirectional : MonoBehaviour
 
 	public void SetForce(float force)
 	{
-		this.windForce = force;
-		float f1 = Mathf.Cos(0.017453292f * transform.eulerAngles.z) * windForce;
-		float f2 = Mathf.Sin(0.017453292f * transform.eulerAngles.z) * windForce;
-		Debug.Log("ANGLES " + transform.eulerAngles + " x " + f1 + " y " + f2);
-		windVector = new Vector2(f1, f2);
+		windForce = force;
+		float x = Mathf.Cos(Mathf.Deg2Rad * transform.eulerAngles.z) * windForce;
+		float y = Mathf.Sin(Mathf.Deg2Rad * transform.eulerAngles.z) * windForce;
+		Debug.Log("ANGLES " + transform.eulerAngles + " x " + x + " y " + y);
+		windVector = new Vector2(x, y);
 	}
 
 	public bool SetEnable(bool enabled)
