@@ -84,7 +84,7 @@ public class WikiContentLoader : SwipeScrollHorizontal
         rectTransform.sizeDelta = size / CanvasScalerScript.scaleFactor;
 
 
-        int i = 0;
+        int shownCount = 0;
 
         string jsonText = wikiJson.text;
         json = JsonUtility.FromJson<EntryJson>(jsonText);
@@ -93,34 +93,34 @@ public class WikiContentLoader : SwipeScrollHorizontal
         // every level has a score it is the last index. Example: scores 5, 3, 0, 2 give 2, so
         // pages 0 to 2 are built.
         int unlockedCount = SceneSwitcher.instance.GetSceneListItems().Count-1;
-        for (int a = 0; a < SceneSwitcher.instance.GetSceneListItems().Count; a++)
+        for (int levelIndex = 0; levelIndex < SceneSwitcher.instance.GetSceneListItems().Count; levelIndex++)
         {
-            if(SceneSwitcher.instance.getLevelScore(SceneSwitcher.instance.GetSceneListItems()[a].fileName) <= 0)
+            if(SceneSwitcher.instance.getLevelScore(SceneSwitcher.instance.GetSceneListItems()[levelIndex].fileName) <= 0)
             {
-                unlockedCount = a;
+                unlockedCount = levelIndex;
                 break;
             }
-            if(a == SceneSwitcher.instance.GetSceneListItems().Count-1)
+            if(levelIndex == SceneSwitcher.instance.GetSceneListItems().Count-1)
             {
-                unlockedCount = a;
+                unlockedCount = levelIndex;
             }
         }
 
 
         // Starts at the number of entries already built, so calling Inicalize again only adds new
         // pages and never duplicates old ones.
-        for (int a = entryes.Count; a < json.wikiEntrys.Count && a <= unlockedCount; a++)
+        for (int levelIndex = entryes.Count; levelIndex < json.wikiEntrys.Count && levelIndex <= unlockedCount; levelIndex++)
         {
 
             // Demo builds stop at NUM_OF_DEMO_LEVELS pages.
-            if (Utils.isDemoBuild() && a >= Utils.NUM_OF_DEMO_LEVELS)
+            if (Utils.isDemoBuild() && levelIndex >= Utils.NUM_OF_DEMO_LEVELS)
             {
                 break;
             }
 
             WikiEntry newEntry = Instantiate(entryPrefab);
 
-            SceneListItem sceneItem = SceneSwitcher.instance.GetSceneListItems()[a];
+            SceneListItem sceneItem = SceneSwitcher.instance.GetSceneListItems()[levelIndex];
 
             SceneEntry wikieEntry = json.wikiEntrys.Find(p => p.id == sceneItem.fileName);
 
@@ -128,9 +128,9 @@ public class WikiContentLoader : SwipeScrollHorizontal
             // not initialized. Every page is put in entryes, so entryes follows the scene list.
             if (sceneItem != null && wikieEntry != null)
             {
-                newEntry.Inicalize(a, sceneItem, SceneSwitcher.instance.getLevelScore(wikieEntry.id), wikieEntry.unlocks);
+                newEntry.Inicalize(levelIndex, sceneItem, SceneSwitcher.instance.getLevelScore(wikieEntry.id), wikieEntry.unlocks);
                 newEntry.gameObject.SetActive(true);
-                i++;
+                shownCount++;
             }
             entryes.Add(newEntry);
 
@@ -150,18 +150,18 @@ public class WikiContentLoader : SwipeScrollHorizontal
 
         // Re-applies scores to entries already built, matched to scenes by position; a page without
         // a JSON entry stays as it is.
-        for (int a = 0; a < json.wikiEntrys.Count && a < entryes.Count; a++)
+        for (int levelIndex = 0; levelIndex < json.wikiEntrys.Count && levelIndex < entryes.Count; levelIndex++)
         {
 
-            WikiEntry entry = entryes[a];
+            WikiEntry entry = entryes[levelIndex];
 
-            SceneListItem sceneItem = SceneSwitcher.instance.GetSceneListItems()[a];
+            SceneListItem sceneItem = SceneSwitcher.instance.GetSceneListItems()[levelIndex];
 
             SceneEntry wikieEntry = json.wikiEntrys.Find(p => p.id == sceneItem.fileName);
 
             if (sceneItem != null && wikieEntry != null)
             {
-                entry.Inicalize(a, sceneItem, SceneSwitcher.instance.getLevelScore(wikieEntry.id), wikieEntry.unlocks);
+                entry.Inicalize(levelIndex, sceneItem, SceneSwitcher.instance.getLevelScore(wikieEntry.id), wikieEntry.unlocks);
             }
         }
     }

@@ -40,15 +40,15 @@ public class WikiEntry : ScrollListElement
         entryText = string.Empty;
         entryType = sceneItem.wikiEntryType;
 
-        for (int a = 0; a < unlock.Count; a++)
+        for (int paragraph = 0; paragraph < unlock.Count; paragraph++)
         {
 
             textField.color = ColorConsts.darkWhite;
 
-            string key = sceneItem.fileName + "_wiki_" + a;
+            string key = sceneItem.fileName + "_wiki_" + paragraph;
             string wiki = LocalizationManager.instance.GetLocalizedValue(key);
 
-            if (unlock[a] >= levelScore && levelScore > 0)
+            if (unlock[paragraph] >= levelScore && levelScore > 0)
             {
                 entryText += wiki + "\n\n";
             }
@@ -56,13 +56,13 @@ public class WikiEntry : ScrollListElement
             {
                 // Locked paragraph: prints the unlock value as a rich-text hint, then masks each
                 // character but keeps line breaks so the layout stays the same.
-                entryText += "<i><color=#ffffffbb>/" + unlock[a] + " " + LocalizationManager.instance.GetLocalizedValue("UnlockWikiLabel") + "/</color></i>\n";
+                entryText += "<i><color=#ffffffbb>/" + unlock[paragraph] + " " + LocalizationManager.instance.GetLocalizedValue("UnlockWikiLabel") + "/</color></i>\n";
 
-                for (int b = 0; b < wiki.Length; b++)
+                for (int charIndex = 0; charIndex < wiki.Length; charIndex++)
                 {
-                    if (wiki[b] == '\n')
+                    if (wiki[charIndex] == '\n')
                     {
-                        entryText += wiki[b];
+                        entryText += wiki[charIndex];
                     }
                     else
                     {
