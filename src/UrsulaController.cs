@@ -73,7 +73,7 @@ public class UrsulaController : InstantHazard {
                     }
                     // 0.3..0.95 is mapped to 0..1 on the curve; for example, a time of 0.625 gives
                     // 0.5.
-                    float xMovePerc = ((eatTrackEntry.AnimationTime - 0.3f) / 0.65f);
+                    float xMovePerc = (eatTrackEntry.AnimationTime - 0.3f) / 0.65f;
                     eatenTriggerCollider.offset = initialOffset + offsetAnimationCurve.Evaluate(xMovePerc) * (endOffset - initialOffset);
                     eatenTriggerCollider.size = initialSize + offsetAnimationCurve.Evaluate(xMovePerc) * (endSize - initialSize);
                     break;
@@ -84,7 +84,7 @@ public class UrsulaController : InstantHazard {
                         FastCloseMouth();
                     }
 
-                    xMovePerc = ((eatTrackEntry.AnimationTime - 0.3f) / 0.65f);
+                    xMovePerc = (eatTrackEntry.AnimationTime - 0.3f) / 0.65f;
                     eatenTriggerCollider.offset = initialOffset + offsetAnimationCurve.Evaluate(xMovePerc) * (endOffset - initialOffset);
                     eatenTriggerCollider.size = initialSize + offsetAnimationCurve.Evaluate(xMovePerc) * (endSize - initialSize);
                     break;

@@ -114,7 +114,7 @@ public class VerticalScroll : MonoBehaviour
 
                     // Only the y part is kept, and the screen delta is divided by the canvas scale
                     // so the content follows the finger in canvas units.
-                    content.anchoredPosition = (dragStartPos + ((touch.position - initialPosition) / (CanvasScalerScript.scaleFactor))).y * Vector2.up;
+                    content.anchoredPosition = (dragStartPos + ((touch.position - initialPosition) / CanvasScalerScript.scaleFactor)).y * Vector2.up;
                 }
 
                 RecordTouch(touch);
@@ -156,7 +156,7 @@ public class VerticalScroll : MonoBehaviour
 #pragma warning disable 0618
             float movePerc = AnimationCurve.Linear(0, 0, 1, 1).Evaluate(timePerc);
 #pragma warning restore 0618
-            curCamVelocity = cameraVelocity * (1 - (movePerc));
+            curCamVelocity = cameraVelocity * (1 - movePerc);
             float translation = curCamVelocity * Time.deltaTime;
             content.anchoredPosition += translation * Vector2.up;
 
