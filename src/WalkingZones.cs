@@ -14,12 +14,12 @@ public class WalkingZones : MonoBehaviour
     {
         walkingZonesColliders = new List<BoxCollider2D>();
         walkingZones = new List<WalkingZone>();
-        for (int i = 0; i < this.gameObject.transform.childCount; i++)
+        for (int i = 0; i < gameObject.transform.childCount; i++)
         {
             // A child without a BoxCollider2D adds null here, and later OverlapPoint calls on it
             // would throw.
-            walkingZonesColliders.Add(this.gameObject.transform.GetChild(i).GetComponent<BoxCollider2D>());
-            walkingZones.Add(this.gameObject.transform.GetChild(i).GetComponent<WalkingZone>());
+            walkingZonesColliders.Add(gameObject.transform.GetChild(i).GetComponent<BoxCollider2D>());
+            walkingZones.Add(gameObject.transform.GetChild(i).GetComponent<WalkingZone>());
         }
     }
 
