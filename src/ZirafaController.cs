@@ -20,8 +20,7 @@ public class ZirafaController : MonoBehaviour
         // The first drink comes after 15 to 20 s, and later ones come every 15 to 30 s.
         drinkWaterTimer = UnityEngine.Random.Range(15f, 20f);
 
-        TrackEntry trackEntry;
-        trackEntry = skeletonAnimation.AnimationState.SetAnimation(0, idleAnimationName, true);
+        TrackEntry trackEntry = skeletonAnimation.AnimationState.SetAnimation(0, idleAnimationName, true);
         trackEntry.Complete += LoopCycleComplete;
     }
 
@@ -37,7 +36,7 @@ public class ZirafaController : MonoBehaviour
         spineAnimationState.SetAnimation(0, drinkWaterAnimationName, false);
         // The queued idle entry gets the completion handler again; without it, no later drink
         // would ever start.
-        var trackEntry = spineAnimationState.AddAnimation(0, idleAnimationName, true, 0) as TrackEntry;
+        var trackEntry = spineAnimationState.AddAnimation(0, idleAnimationName, true, 0);
         trackEntry.Complete += LoopCycleComplete;
     }
 
