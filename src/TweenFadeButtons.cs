@@ -34,7 +34,7 @@ public class TweenFadeButtons : AnimatedButtons
     {
         gameObject.SetActive(true);
 
-        tween.from = new Vector2((activePos + posOffset).x, (activePos + posOffset).y);
+        tween.from = activePos + posOffset;
         tween.to = activePos;
         tween.time = animateTime;
         tween.Play(callback);
@@ -60,7 +60,7 @@ public class TweenFadeButtons : AnimatedButtons
         }
 
         tween.from = activePos;
-        tween.to = new Vector2((activePos + posOffset).x, (activePos + posOffset).y);
+        tween.to = activePos + posOffset;
         tween.time = animateTime;
         tween.Play(callback);
 
