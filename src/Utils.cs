@@ -9,21 +9,15 @@ public class Utils {
     Utils() { }
 
     public static Vector3 WorldCordinates(Vector3 inputPos) {
-        Vector3 coords;
-
         // Uses the camera distance as depth, so the result lies on the z=0 plane for a camera
         // placed at negative z.
-        coords = Camera.main.ScreenToWorldPoint(
+        return Camera.main.ScreenToWorldPoint(
         new Vector3(inputPos.x, inputPos.y,
         -Camera.main.transform.position.z));
-
-        return coords;
     }
 
     public static Vector3 WorldToCanvas(Vector3 inputPos) {
-        Vector3 coords = Camera.main.WorldToScreenPoint(inputPos);
-
-        return coords;
+        return Camera.main.WorldToScreenPoint(inputPos);
     }
 
     public static T ParseEnum<T>(string value) {
@@ -43,13 +37,11 @@ public class Utils {
     }
 
     public static byte[] ToBytes(string s) {
-        byte[] result = Encoding.UTF8.GetBytes(s);
-        return result;
+        return Encoding.UTF8.GetBytes(s);
     }
 
     public static string FromBytes(byte[] bytes) {
-        string result = Encoding.UTF8.GetString(bytes);
-        return result;
+        return Encoding.UTF8.GetString(bytes);
     }
 
     public static bool isDemoBuild() {
