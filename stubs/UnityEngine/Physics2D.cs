@@ -253,7 +253,7 @@ namespace UnityEngine
         {
             Vector2[] a = A.v, b = B.v;
             float ov = float.MaxValue;
-            n = new Vector2(0, 1);
+            n = Vector2.up;
             if (Axes(a, a, b, ref ov, ref n) && Axes(b, a, b, ref ov, ref n) && ov < float.MaxValue)
             {
                 // The cores overlap: push out along the axis of least overlap.

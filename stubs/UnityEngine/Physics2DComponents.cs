@@ -98,7 +98,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = new Vector2(1, 1);
+        public Vector2 size = Vector2.one;
 
         internal override void AddShapes(List<Shape> list)
         {
