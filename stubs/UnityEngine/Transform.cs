@@ -39,25 +39,25 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform parent) => SetParent(parent, true);
 
         // worldPositionStays keeps the world position, rotation and (as far as it goes) scale; otherwise the
         // local values stay.
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (ReferenceEquals(p, parentT))
+            if (ReferenceEquals(parent, parentT))
                 return;
             bool was = go.activeInHierarchy;
             Vector3 wp = position, ws = lossyScale;
             Quaternion wr = rotation;
             parentT?.children.Remove(this);
-            parentT = p;
-            p?.children.Add(this);
+            parentT = parent;
+            parent?.children.Add(this);
             if (worldPositionStays)
             {
                 position = wp;
                 rotation = wr;
-                Vector3 ps = p is null ? Vector3.one : p.lossyScale;
+                Vector3 ps = parent is null ? Vector3.one : parent.lossyScale;
                 ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             }
             if (was != go.activeInHierarchy)
