@@ -19,7 +19,7 @@ public static class Course
 
         // One chain: walls at both ends, a pit under the sand box and the cup.
         GameObject ground = Kit.Go("Ground", root);
-        ground.tag = "Ground";
+        ground.tag = Tags.GROUND;
         Kit.Edge(ground,
             new Vector2(Left, Top), new Vector2(Left, 0),
             new Vector2(SandLeft, 0), new Vector2(SandLeft, -SandDepth), new Vector2(SandRight, -SandDepth), new Vector2(SandRight, 0),
@@ -28,11 +28,11 @@ public static class Course
             new Vector2(Right, 0), new Vector2(Right, Top));
 
         GameObject sand = Kit.Go("Sand", root, (SandLeft + SandRight) / 2, -SandDepth / 2);
-        sand.tag = "Sand";
+        sand.tag = Tags.SAND;
         Kit.Box(sand, SandRight - SandLeft, SandDepth).friction = 1.5f;
 
         GameObject hole = Kit.Go("Hole", root, HoleX, -CupDepth + 0.15f);
-        hole.tag = "Hole";
+        hole.tag = Tags.HOLE;
         BoxCollider2D holeCollider = Kit.Box(hole, 2 * CupHalfWidth, 0.3f, true);
 
         Transform zones = Kit.Go("WalkingZones", root).transform;
@@ -85,7 +85,7 @@ public static class Course
     public static TheBall Ball()
     {
         GameObject go = Kit.Go("TheBall", null, 0, 0.1f);
-        go.tag = "Ball";
+        go.tag = Tags.BALL;
         Rigidbody2D body = go.AddComponent<Rigidbody2D>();
         body.isKinematic = true;
         body.drag = 0.3f;
