@@ -49,7 +49,7 @@ public static class Host
         Screen.height = 1080;
         Screen.dpi = 400;
         Scenes.Register();
-        SceneManager.LoadScene("Preload");
+        SceneManager.LoadScene(DontDestroyCanvas.PRELOAD_SCENE);
         Frame();
     }
 

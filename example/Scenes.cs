@@ -10,7 +10,7 @@ public static class Scenes
 {
     public static void Register()
     {
-        SceneManager.Register("Preload", Gui.BuildPreload);
+        SceneManager.Register(DontDestroyCanvas.PRELOAD_SCENE, Gui.BuildPreload);
         SceneManager.Register("Menu", Gui.BuildMenu);
         SceneManager.Register(LevelController.END_SCENE, EndScene.Build);
         using JsonDocument list = JsonDocument.Parse(Resources.Load<TextAsset>("levels").text);
