@@ -69,10 +69,10 @@ public static class Kit
     {
         if (value == null || type.IsInstanceOfType(value))
             return value;
-        if (value is Array a && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+        if (value is Array items && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
         {
             var list = (System.Collections.IList)Activator.CreateInstance(type);
-            foreach (object o in a)
+            foreach (object o in items)
                 list.Add(o);
             return list;
         }
@@ -152,7 +152,7 @@ public static class Kit
                     if (string.IsNullOrEmpty((string)f.GetValue(script)))
                         f.SetValue(script, f.Name);
                     names.Add((string)f.GetValue(script));
-                    if (f.FieldType == typeof(string) && Field(script.GetType(), "skeletonAnimation") is FieldInfo sa && sa.FieldType == typeof(SkeletonAnimation) && sa.GetValue(script) == null)
+                    if (Field(script.GetType(), "skeletonAnimation") is FieldInfo sa && sa.FieldType == typeof(SkeletonAnimation) && sa.GetValue(script) == null)
                         sa.SetValue(script, skeleton);
                 }
         }
