@@ -13,10 +13,10 @@ public class EndGameTests
     {
         TestGame.PlayLevel("Level05");
         TheBall ball = TestGame.Find<TheBall>();
-        ball.transform.position = new Vector3(30, 0.3f, 0);
+        ball.transform.position = new Vector3(Course.HoleX, 0.3f, 0);
         ball.executeShot(Vector2.zero);
         // The demo ends after its last level.
-        Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == "End", 10));
+        Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == LevelController.END_SCENE, 10));
         // The camera comes down from the menu height onto the golfer, who then walks out of the
         // course before the lines start.
         Assert.True(TestGame.Until(() => Camera.main.transform.position.y > 10, 1));

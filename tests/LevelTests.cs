@@ -71,7 +71,7 @@ public class LevelTests
         TestGame.PlayLevel("Level01", () => GamePrefManager.SetSceneScore("Level01", 1));
         Ball.executeShot(Vector2.zero);
         Assert.True(TestGame.Until(TestGame.InputFree, 30));
-        Ball.transform.position = new Vector3(30, 0.3f, 0);
+        Ball.transform.position = new Vector3(Course.HoleX, 0.3f, 0);
         Ball.executeShot(Vector2.zero);
         Assert.True(TestGame.Until(() => SceneManager.GetActiveScene().name == "Level02", 30));
         Assert.Equal(1, GamePrefManager.GetSceneScore("Level01"));
@@ -128,7 +128,7 @@ public class LevelTests
         var skeleton = Golfer.GetComponentInChildren<Spine.Unity.SkeletonAnimation>();
         Assert.Equal("sandSwingAnimationName", skeleton.AnimationState.GetCurrent(0).Animation.Name);
         Assert.True(TestGame.Until(() => Ball.GetVelocityMagnitude() > 1, 3));
-        Assert.True(Ball.GetVelocityMagnitude() < 600 * 1.8f * 0.02f * 0.7f);
+        Assert.True(Ball.GetVelocityMagnitude() < Course.ForceMultiplier * ZuckoController.MAX_MAGNITUDE * 0.02f * 0.7f);
     }
 
     [Fact]
