@@ -130,13 +130,13 @@ public class HobotnicaController : InstantHazard {
 
     private IEnumerator SuckBall(float suckinTime)
     {
-        float StartTime = Time.time;
+        float startTime = Time.time;
         Vector3 startPos = ball.transform.position;
-        while (Time.time - StartTime < suckinTime)
+        while (Time.time - startTime < suckinTime)
         {
             // Linear pull toward the mouth over suckinTime; e.g. 0.15 s into 0.3 s puts the ball
             // halfway.
-            ball.transform.position = Vector3.Lerp(startPos, mouthPosition.position, (Time.time - StartTime) / suckinTime);
+            ball.transform.position = Vector3.Lerp(startPos, mouthPosition.position, (Time.time - startTime) / suckinTime);
             yield return null;
         }
         folowBall = false;
@@ -165,11 +165,11 @@ public class HobotnicaController : InstantHazard {
     private IEnumerator MoveSucker(Vector3 newPosition, float moveTime, System.Action callback = null)
     {
         Debug.Log(newPosition + " <color=red>START CORUTINE MOVE SUCKER </color>" + headControl3.position);
-        float StartTime = Time.time;
+        float startTime = Time.time;
         Vector3 startPos = headControl3.position;
-        while (Time.time - StartTime < moveTime)
+        while (Time.time - startTime < moveTime)
         {
-            headControl3.position = Vector3.Lerp(startPos, newPosition, (Time.time - StartTime) / moveTime);
+            headControl3.position = Vector3.Lerp(startPos, newPosition, (Time.time - startTime) / moveTime);
             yield return null;
         }
         // Snaps to the target because the loop exits before the lerp factor reaches exactly 1.

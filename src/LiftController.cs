@@ -52,7 +52,7 @@ public class LiftController : ControlObjectFinished
     {
         currentState = State.Mooving;
 
-        float StartTime = Time.time;
+        float startTime = Time.time;
         Vector3 startPos = cabine.position;
         // The ball's offset from the cabin at the start is reused for the player too, so both end
         // up at the same offset from the cabin.
@@ -60,9 +60,9 @@ public class LiftController : ControlObjectFinished
         Vector3 initialCamPosition = camController.transform.position;
 
         PlaySoundLoop();
-        while (Time.time - StartTime < moveTime)
+        while (Time.time - startTime < moveTime)
         {
-            cabine.position = Vector3.Lerp(startPos, position, (Time.time - StartTime) / moveTime);
+            cabine.position = Vector3.Lerp(startPos, position, (Time.time - startTime) / moveTime);
             if (isFull)
             {
                 //player follows

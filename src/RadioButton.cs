@@ -78,7 +78,7 @@ public class RadioButton : MonoBehaviour
 
     IEnumerator ScaleFill(Vector2 newScale)
     {
-        float StartTime = Time.time;
+        float startTime = Time.time;
         float t = 0;
         Vector2 startScale = fill.transform.localScale;
         while(t < 1)
@@ -87,7 +87,7 @@ public class RadioButton : MonoBehaviour
             yield return null;
             // t is measured from the start time, so the fill takes moveTime whatever the frame
             // rate. The line after the loop snaps to the exact target.
-            t = (Time.time - StartTime) / moveTime;
+            t = (Time.time - startTime) / moveTime;
         }
         fill.transform.localScale = newScale;
     }

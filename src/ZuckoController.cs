@@ -528,11 +528,11 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
             shadowController.fadeOut();
         }
 
-        float StartTime = Time.time;
+        float startTime = Time.time;
         Vector3 startPos = transform.position;
-        while (Time.time - StartTime < moveTime)
+        while (Time.time - startTime < moveTime)
         {
-            transform.position = Vector3.Lerp(startPos, position, (Time.time - StartTime) / moveTime);
+            transform.position = Vector3.Lerp(startPos, position, (Time.time - startTime) / moveTime);
             yield return new WaitForEndOfFrame();
         }
         animationController.StopFlight(ZuckoFinishedMoving, touchDown);
@@ -550,11 +550,11 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
         // Waits for the walk start animation before moving the transform.
         yield return new WaitForSeconds(START_WALK_DELAY);
 
-        float StartTime = Time.time;
+        float startTime = Time.time;
         Vector3 startPos = transform.position;
-        while (Time.time - StartTime < moveTime)
+        while (Time.time - startTime < moveTime)
         {
-            transform.position = Vector3.Lerp(startPos, position, (Time.time - StartTime) / moveTime);
+            transform.position = Vector3.Lerp(startPos, position, (Time.time - startTime) / moveTime);
             yield return new WaitForEndOfFrame();
         }
 
@@ -630,11 +630,11 @@ public class ZuckoController : MonoBehaviour, PlayerPositionInterface
     /// </summary>
     IEnumerator FlyToPos(Vector3 position, float moveTime, System.Action endAction = null)
     {
-        float StartTime = Time.time;
+        float startTime = Time.time;
         Vector3 startPos = transform.position;
-        while (Time.time - StartTime < moveTime)
+        while (Time.time - startTime < moveTime)
         {
-            transform.position = Vector3.Lerp(startPos, position, (Time.time - StartTime) / moveTime);
+            transform.position = Vector3.Lerp(startPos, position, (Time.time - startTime) / moveTime);
             yield return new WaitForEndOfFrame();
         }
 
