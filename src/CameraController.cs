@@ -256,58 +256,58 @@ public class CameraController : MonoBehaviour
         Vector2 screenPosition = mainCamera.WorldToScreenPoint(ball.transform.position);
         bool softPullX = false;
         bool softPullY = false;
-        float DifferenceX = 0;
+        float differenceX = 0;
         if (screenPosition.x > rightBorderRatio * Screen.width)
         {
-            DifferenceX = rightBorderRatio * Screen.width - screenPosition.x;
+            differenceX = rightBorderRatio * Screen.width - screenPosition.x;
         }
 
         else if (screenPosition.x < leftBorderRatio * Screen.width)
         {
-            DifferenceX = leftBorderRatio * Screen.width - screenPosition.x;
+            differenceX = leftBorderRatio * Screen.width - screenPosition.x;
         }
         else if (screenPosition.x > firstRightRatio * Screen.width)
         {
             // Quadratic pull, negative because firstRightRatio < rightBorderRatio. Example: width
             // 1000, ball at x = 850: (0.85 - 0.8)² * 1000 / (0.8 - 0.95) ≈ -16.7 px.
-            DifferenceX = Mathf.Pow(screenPosition.x / Screen.width - firstRightRatio,2) * Screen.width / (firstRightRatio - rightBorderRatio);
+            differenceX = Mathf.Pow(screenPosition.x / Screen.width - firstRightRatio,2) * Screen.width / (firstRightRatio - rightBorderRatio);
             softPullX = true;
         }
         else if (screenPosition.x < firstLeftRatio * Screen.width)
         {
-            DifferenceX = Mathf.Pow(firstLeftRatio - screenPosition.x / Screen.width, 2) * Screen.width / (firstLeftRatio - leftBorderRatio);
+            differenceX = Mathf.Pow(firstLeftRatio - screenPosition.x / Screen.width, 2) * Screen.width / (firstLeftRatio - leftBorderRatio);
             softPullX = true;
         }
 
-        float DifferenceY = 0;
+        float differenceY = 0;
         if (screenPosition.y > topBorderRatio * Screen.height)
         {
-            DifferenceY = topBorderRatio * Screen.height - screenPosition.y;
+            differenceY = topBorderRatio * Screen.height - screenPosition.y;
         }
 
         else if (screenPosition.y < bottomBorderRatio * Screen.height)
         {
-            DifferenceY = bottomBorderRatio * Screen.height - screenPosition.y;
+            differenceY = bottomBorderRatio * Screen.height - screenPosition.y;
         }
         else if (screenPosition.y > firstTopRatio * Screen.height)
         {
-            // The denominator is negative here (0.8 - 0.9), so DifferenceY is negative and the
+            // The denominator is negative here (0.8 - 0.9), so differenceY is negative and the
             // ball is pulled down on screen.
-            DifferenceY = Mathf.Pow(firstTopRatio - screenPosition.y/Screen.height, 2) * Screen.height / (firstTopRatio - topBorderRatio);
+            differenceY = Mathf.Pow(firstTopRatio - screenPosition.y/Screen.height, 2) * Screen.height / (firstTopRatio - topBorderRatio);
             softPullY = true;
         }
         else if (screenPosition.y < firstBottomRatio * Screen.height)
         {
             // The denominator is positive as long as firstBottomRatio stays above
             // bottomBorderRatio (0.2); the shot handler keeps it at or above 0.25.
-            DifferenceY = Mathf.Pow(firstBottomRatio - screenPosition.y / Screen.height, 2) * Screen.height / (firstBottomRatio - bottomBorderRatio);
+            differenceY = Mathf.Pow(firstBottomRatio - screenPosition.y / Screen.height, 2) * Screen.height / (firstBottomRatio - bottomBorderRatio);
             softPullY = true;
         }
 
         // Once the ball has been fully inside the soft zone, the soft-zone pulls are switched on.
         // Until then only hard-border corrections apply, so right after a shot the camera does not
         // creep.
-        if (DifferenceY == 0 && DifferenceX == 0)
+        if (differenceY == 0 && differenceX == 0)
         {
             firstZoneActive = true;
         }
@@ -315,26 +315,26 @@ public class CameraController : MonoBehaviour
         {
             if (softPullX)
             {
-                DifferenceX = 0;
+                differenceX = 0;
             }
             if (softPullY)
             {
-                DifferenceY = 0;
+                differenceY = 0;
             }
         }
 
-        // Once the ball has gone up (DifferenceY > 0 on an earlier frame) and the vertical motion
+        // Once the ball has gone up (differenceY > 0 on an earlier frame) and the vertical motion
         // has settled, the raised bottom ratio steps back down by jumpFixHeight.
-        if (DifferenceY == 0 && shouldResetGoneUp && firstBottomRatio > firstBottomRatioContant)
+        if (differenceY == 0 && shouldResetGoneUp && firstBottomRatio > firstBottomRatioContant)
         {
             firstBottomRatio -= jumpFixHeight;
         }
-        if (DifferenceY > 0)
+        if (differenceY > 0)
         {
             shouldResetGoneUp = true;
         }
 
-        Vector2 targetScreenPosition = screenPosition + new Vector2(DifferenceX, DifferenceY);
+        Vector2 targetScreenPosition = screenPosition + new Vector2(differenceX, differenceY);
 
         // Camera shift = world point under the ball minus world point under the target screen
         // position; adding it to the current position puts the ball at that target. The z passed
