@@ -8,7 +8,7 @@ public class PreMenuSceneStars : MonoBehaviour
 
     void Start()
     {
-        rect.sizeDelta = new Vector2(1920, (float)Screen.height / (float)Screen.width * 1920);
+        rect.sizeDelta = new Vector2(1920, (float)Screen.height / Screen.width * 1920);
 
         if (tween != null)
         {

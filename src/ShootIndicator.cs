@@ -31,7 +31,7 @@ public class ShootIndicator : MonoBehaviour
 	void CalculateAndPositionArrow()
 	{
 		Vector3 canvasPos = Utils.WorldToCanvas(ball.transform.position);
-		Vector3 difference = new Vector3(0,0,0);
+		Vector3 difference = Vector3.zero;
 		Vector3 mousePos = canvasPos;
 		difference = mousePos - canvasPos;
 
