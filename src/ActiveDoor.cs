@@ -41,7 +41,7 @@ public class ActiveDoor : MonoBehaviour
 
     Coroutine moveCorutine;
 
-    float testParameta1;
+    float zuckoDoorDistance;
     
     AnimationCurve smoothAnimationCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
 
@@ -56,7 +56,7 @@ public class ActiveDoor : MonoBehaviour
     private void FixedUpdate()
     {
         float distance = Mathf.Abs(zucko.transform.position.x - door.transform.position.x);
-        testParameta1 = distance;
+        zuckoDoorDistance = distance;
         // True when the ball and the hero are on opposite sides of the door.
         bool ballTowards = Mathf.Sign(transform.position.x - ball.transform.position.x) != Mathf.Sign(transform.position.x - zucko.transform.position.x);
 
