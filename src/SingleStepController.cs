@@ -23,13 +23,13 @@ public class SingleStepController : MonoBehaviour
 
         currentDirection = newDirection;
         limitTrigger = currentLimit;
-        this.speed = SetSpeed(speed);
+        this.speed = SpeedForDirection(speed);
     }
     /// <summary>
     /// UP keeps the speed as given and DOWN negates it. RIGHT keeps only x and LEFT keeps only y,
     /// both with the given sign.
     /// </summary>
-    Vector2 SetSpeed(Vector2 absoluteSpeed)
+    Vector2 SpeedForDirection(Vector2 absoluteSpeed)
     {
         switch (currentDirection)
         {
