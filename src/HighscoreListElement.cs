@@ -44,7 +44,7 @@ public class HighScoreListElement : ScrollListElement
         background.enabled = index % 2 == 0;
 
         // Two-digit, one-based number: index 4 shows "05".
-        levelIndex.text = "" + (index + 1).ToString("D2");
+        levelIndex.text = (index + 1).ToString("D2");
         this.index = index;
         ReloadText();
 
